@@ -1,0 +1,41 @@
+// Stand-in for UnityEngine's AudioSource: keeps its settings and records what it plays (static
+// `played`: clip names in order); a clip counts as playing until its length has passed, a looped
+// one until stopped. Nothing is heard.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        public static readonly List<string> played = new List<string>();
+
+        [SerializeField] private AudioClip m_Clip;
+        [SerializeField] private float m_Volume = 1f;
+        [SerializeField] private float m_Pitch = 1f;
+        [SerializeField] private bool m_Loop;
+        [SerializeField] private bool m_Mute;
+        [System.NonSerialized] private float endTime = -1f;
+
+        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
+        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
+        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
+        public bool isPlaying { get { return endTime >= 0f && (m_Loop || Time.time < endTime); } }
+
+        public void Play()
+        {
+            if (!m_Clip || !isActiveAndEnabled) return;
+            played.Add(m_Clip.name);
+            endTime = Time.time + m_Clip.length / Mathf.Max(Mathf.Abs(m_Pitch), 0.0001f);
+        }
+
+        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip && isActiveAndEnabled) played.Add(clip.name);
+        }
+
+        public void Stop() { endTime = -1f; }
+    }
+}

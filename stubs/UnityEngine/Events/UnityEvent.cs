@@ -1,0 +1,124 @@
+// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent (runtime listeners, plus
+// persistent calls - a target Object and a method name - that survive Instantiate as serialized data).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+        public UnityEventCallState callState = UnityEventCallState.RuntimeOnly;
+    }
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        [NonSerialized] private List<Delegate> m_Calls;
+
+        List<PersistentCall> Persistent { get { return m_PersistentCalls ?? (m_PersistentCalls = new List<PersistentCall>()); } }
+        List<Delegate> Calls { get { return m_Calls ?? (m_Calls = new List<Delegate>()); } }
+
+        protected void AddCall(Delegate d) { if (d != null) Calls.Add(d); }
+        protected void RemoveCall(Delegate d) { int i = Calls.LastIndexOf(d); if (i >= 0) Calls.RemoveAt(i); }
+        public void RemoveAllListeners() { Calls.Clear(); }
+
+        public int GetPersistentEventCount() { return Persistent.Count; }
+        public Object GetPersistentTarget(int index) { return Persistent[index].target; }
+        public string GetPersistentMethodName(int index) { return Persistent[index].methodName; }
+        public void SetPersistentListenerState(int index, UnityEventCallState state) { Persistent[index].callState = state; }
+
+        // Host-side (the editor's UnityEventTools.AddPersistentListener): the delegate's target must
+        // be a UnityEngine.Object; the call is kept as target + method name.
+        protected void AddPersistent(Delegate d)
+        {
+            Object t = d.Target as Object;
+            if (t == null) throw new ArgumentException("persistent listener target must be a UnityEngine.Object");
+            Persistent.Add(new PersistentCall { target = t, methodName = d.Method.Name });
+        }
+
+        protected void InvokeAll(object[] args)
+        {
+            foreach (var pc in Persistent.ToArray())
+            {
+                if (pc.callState == UnityEventCallState.Off || pc.target == null || string.IsNullOrEmpty(pc.methodName)) continue;
+                MethodInfo m = FindMethod(pc.target.GetType(), pc.methodName, args.Length);
+                if (m == null) continue;
+                m.Invoke(pc.target, m.GetParameters().Length == 0 ? null : args);
+            }
+            foreach (var d in Calls.ToArray()) d.DynamicInvoke(args);
+        }
+
+        static MethodInfo FindMethod(Type t, string name, int argc)
+        {
+            const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            MethodInfo none = null;
+            for (; t != null; t = t.BaseType)
+                foreach (var m in t.GetMethods(f | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name != name) continue;
+                    int n = m.GetParameters().Length;
+                    if (n == argc) return m;
+                    if (n == 0) none = none ?? m;
+                }
+            return none;
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { AddCall(call); }
+        public void RemoveListener(UnityAction call) { RemoveCall(call); }
+        public void AddPersistentListener(UnityAction call) { AddPersistent(call); }
+        public void Invoke() { InvokeAll(new object[0]); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
+        public void AddPersistentListener(UnityAction<T0> call) { AddPersistent(call); }
+        public void Invoke(T0 arg0) { InvokeAll(new object[] { arg0 }); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
+        public void AddPersistentListener(UnityAction<T0, T1> call) { AddPersistent(call); }
+        public void Invoke(T0 arg0, T1 arg1) { InvokeAll(new object[] { arg0, arg1 }); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
+        public void AddPersistentListener(UnityAction<T0, T1, T2> call) { AddPersistent(call); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { InvokeAll(new object[] { arg0, arg1, arg2 }); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveCall(call); }
+        public void AddPersistentListener(UnityAction<T0, T1, T2, T3> call) { AddPersistent(call); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { InvokeAll(new object[] { arg0, arg1, arg2, arg3 }); }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine's Font: a named font asset (nothing is drawn).
+namespace UnityEngine
+{
+    public class Font : Object
+    {
+        public Font() { }
+        public Font(string name) { this.name = name; }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine's Canvas: render mode, camera and sort order (nothing is drawn).
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+    public sealed class Canvas : Behaviour
+    {
+        [SerializeField] private RenderMode m_RenderMode;
+        [SerializeField] private Camera m_Camera;
+        [SerializeField] private int m_SortingOrder;
+        [SerializeField] private bool m_OverrideSorting;
+        public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
+        public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
+        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
+    }
+}
