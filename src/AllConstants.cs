@@ -14,6 +14,7 @@ public enum LevelType
 /// </summary>
 public enum ItemID
 {
+    None = -1,
     gold = 0,
     life = 1,
     lifeslot = 2,

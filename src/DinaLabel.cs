@@ -108,7 +108,7 @@ public class DinaLabel: MonoBehaviour
             string output = LevelManager.main.curLevelType.ToString() + " Mode";
 
             switch (LevelManager.main.curLevelType) {
-            case LevelType.Episodes:
+            case LevelType.Episode:
                 // curLevel is zero-based, so level index 0 is shown as 1.
                 output = LocalizationAssistant.main["label_level"] + " " + (SessionManager.main.curLevel + 1) + " " 
                 + LocalizationAssistant.main["label_Complete"];
@@ -122,7 +122,7 @@ public class DinaLabel: MonoBehaviour
             string output = string.Empty;
 
             switch (LevelManager.main.curLevelType) {
-            case LevelType.Episodes:
+            case LevelType.Episode:
                 output = "! Congratulation !";
                 break;
 
@@ -154,7 +154,7 @@ public class DinaLabel: MonoBehaviour
             string output = string.Empty;
 
             switch (LevelManager.main.curLevelType) {
-            case LevelType.Episodes:
+            case LevelType.Episode:
                 
                 output = LocalizationAssistant.main["label_level"] + "\n" + (SessionManager.main.curLevel + 1);
                 break;
@@ -176,7 +176,7 @@ public class DinaLabel: MonoBehaviour
             string output = string.Empty;
 
             switch (LevelManager.main.curLevelType) {
-            case LevelType.Episodes:
+            case LevelType.Episode:
                 output = SessionManager.main.sessionTime.ToString();
                 break;
 
@@ -192,7 +192,7 @@ public class DinaLabel: MonoBehaviour
             string output = string.Empty;
 
             switch (LevelManager.main.curLevelType) {
-            case LevelType.Episodes:
+            case LevelType.Episode:
                 output = ProfileAssistant.main.currentUser.GetEpisodeScore(SessionManager.main.curLevel).ToString();
                 break;
                 

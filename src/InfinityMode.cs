@@ -113,8 +113,8 @@ public class InfinityMode : MonoBehaviour {
         ProfileAssistant.main.currentUser[ItemID.life]--;
         ProfileAssistant.main.SaveOnDevice();
         curMode = this;
-        SessionManager.main.StartSession(0);
         LevelManager.main.SetlevelType(ltype);
+        SessionManager.main.StartSession(0);
     }
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Point = StringGridMapManager.Point;
 using DG.Tweening;
 
 /// <summary>

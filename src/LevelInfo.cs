@@ -133,12 +133,12 @@ public class LevelInfo : MonoBehaviour {
         }
 
         foreach (Pot item in lPT) {
-            if (item.tItem == TV3DObject.ItemType.Coin)
+            if (item.tItem == TreasureItemType.Coin)
                 lM [MissionType.Coin] += item._itemNum;
         }
 
         foreach (ChestItem item in lCI) {
-            if (item.tItem == TV3DObject.ItemType.Coin)
+            if (item.tItem == TreasureItemType.Coin)
                 lM [MissionType.Coin] += item._itemNum;
         }
 

@@ -238,7 +238,7 @@ public class MyGameAssistant : MonoBehaviour
         string urlMsg = string.Empty;
         // Normal levels report the score stored for the level index; other modes report the best
         // score for that mode, named by its enum text.
-        if (LevelManager.main.curLevelType == LevelMode.Normal)
+        if (LevelManager.main.curLevelType == LevelType.Episode)
         {
             urlMsg = string.Format("Episode Level:{0} Clear Time:{1}", LevelManager.CurLevelInfo.levelIndex, ProfileAssistant.main.currentUser.GetEpisodeScore(LevelManager.CurLevelInfo.levelIndex));
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TeamUtility.IO;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;

@@ -468,7 +468,7 @@ public class MyUIController : MonoBehaviour {
 
 				while (isWait) yield return 0;
 
-				lCamTrack[i].action();
+				lCamTrack[i].action.Invoke();
 				curTrackInvokeIndex ++;
 
 				yield return new WaitForSeconds(lCamTrack[i].endDelay);
@@ -494,7 +494,7 @@ public class MyUIController : MonoBehaviour {
 		// target.
 		if (lCamTrack.Count-1 >= curTrackInvokeIndex) {
 			for (int i = curTrackInvokeIndex; i < lCamTrack.Count; i ++) {
-				lCamTrack[i].action();
+				lCamTrack[i].action.Invoke();
 			}
 		}
 

@@ -265,7 +265,7 @@ public class SessionManager : MonoBehaviour
 
         // The reward goes only to a clear of the current frontier level on a level that has a
         // reward. Otherwise the plain YouWin page is shown.
-        if (isCanReward && CurLevelInfo.reward != RewardKind.NONE)
+        if (isCanReward && CurLevelInfo.reward != MissionRewardType.None)
         {
             PlayerManager.main.IncreaseExp(100);
             RewardManager.main.SetReward(LevelManager.CurLevelInfo.reward, LevelManager.CurLevelInfo.rewardCharacterID, LevelManager.CurLevelInfo.rewardCount, true);
@@ -284,7 +284,7 @@ public class SessionManager : MonoBehaviour
         pCtrl.activate = false;
 
         //如果關卡沒有大於於遊戲內的關卡數才算達到終點，不然就是無盡版...
-        if (LevelManager.main.curLevelType == LevelManager.LevelType.Normal
+        if (LevelManager.main.curLevelType == LevelType.Episode
             && LevelManager.main.CurLevelTypeLevelCount() - 1 > curLevel)
         {
             EpisodeListBtn.SetCurLevel(curLevel + 1);
@@ -452,7 +452,7 @@ public class SessionManager : MonoBehaviour
 
         // Normal levels show the target panel. Other modes run the infinity phase intro. Both
         // signal through isWait1.
-        if (LevelManager.main.curLevelType == LevelManager.LevelType.Normal)
+        if (LevelManager.main.curLevelType == LevelType.Episode)
         {
             StartCoroutine(TargetPanelTweener.main.IStartTween(true, () => { isWait1 = false; }));
         }
@@ -740,7 +740,7 @@ public class SessionManager : MonoBehaviour
     /// </summary>
     private bool ChecFood()
     {
-        if (LevelManager.main.curLevelType == LevelManager.LevelType.Normal)
+        if (LevelManager.main.curLevelType == LevelType.Episode)
         {
             return true;
         }
@@ -807,7 +807,7 @@ public class SessionManager : MonoBehaviour
         StopAllCoroutines();
         Reset();
 
-        if (LevelManager.main.curLevelType != LevelManager.LevelType.Normal)
+        if (LevelManager.main.curLevelType != LevelType.Episode)
         {
             InfinityMode.curMode.SaveScore();
         }
@@ -856,7 +856,7 @@ public class SessionManager : MonoBehaviour
             Destroy(activeCharacter.gameObject);
         }
 
-        if (LevelManager.main.curLevelType == LevelManager.LevelType.Normal)
+        if (LevelManager.main.curLevelType == LevelType.Episode)
         {
             UIAssistant.main.ShowPage("LevelListUI");
         }
@@ -868,7 +868,7 @@ public class SessionManager : MonoBehaviour
 
         while (CPanel.uiAnimation > 0)
             yield return 0;
-        if (LevelManager.main.curLevelType == LevelManager.LevelType.Normal)
+        if (LevelManager.main.curLevelType == LevelType.Episode)
             yield return StartCoroutine(EpisodeSelection.main.CheckBG());
         System.GC.Collect();
         System.GC.Collect();
@@ -900,7 +900,7 @@ public class SessionManager : MonoBehaviour
 
         // After delayDeathAnim (4 s by default), Normal levels offer revival when allowed, else
         // YouLose. Other modes always end on YouWin.
-        if (LevelManager.main.curLevelType == LevelManager.LevelType.Normal)
+        if (LevelManager.main.curLevelType == LevelType.Episode)
         {
             if (pCtrl.CanResurrection() && !LevelManager.CurLevelInfo.ProtectResurrectionLevel)
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MyItemEffect;
 using WELROZO;
 
 public class ShieldActiveBtn : MonoBehaviour

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Passes hits to the target's smashable component. Only the single event type chosen at
 /// registration is reported to the hint action.
 /// </summary>
-public class SmashItemCollider : MonoBehaviour, RegisteHintAction
+public class SmashItemCollider : MonoBehaviour, RegisteHintAction, ISmashable
 {
     [SerializeField]
     private Transform target;

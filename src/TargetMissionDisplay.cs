@@ -37,7 +37,7 @@ public class TargetMissionDisplay : MonoBehaviour
         mGo.SetActive(isActive);
         // Normal levels show progress as "current/target", e.g. "3/10". Other modes show the
         // level's target alone. F0 rounds to whole numbers.
-        if (LevelManager.main.curLevelType == eLevelMode.NORMAL)
+        if (LevelManager.main.curLevelType == LevelType.Episode)
             lbl.text = string.Format("{0:F0}/{1:F0}", LevelManager.main.GetSessionMissionNum(targetMission), LevelManager.main.GetCurLevelMission(targetMission));
         else
             lbl.text = string.Format("{0:F0}", LevelManager.main.GetCurLevelMission(targetMission));
@@ -48,7 +48,7 @@ public class TargetMissionDisplay : MonoBehaviour
         if (targetMission==m)
         {
             // In other modes, an update shows the session count alone.
-            if (LevelManager.main.curLevelType == eLevelMode.NORMAL)
+            if (LevelManager.main.curLevelType == LevelType.Episode)
                 lbl.text = string.Format("{0:F0}/{1:F0}", LevelManager.main.GetSessionMissionNum(targetMission), LevelManager.main.GetCurLevelMission(targetMission));
             else
                 lbl.text = string.Format("{0:F0}", LevelManager.main.GetSessionMissionNum(targetMission));

@@ -1,4 +1,3 @@
-using GameDevUtils;
 using System.Collections.Generic;
 using WELROZO;
 using UnityEngine;
