@@ -136,6 +136,7 @@ public class EnemyBase : MonoBehaviour, IEnemyAttackRange, RegisteHintAction, IA
 			UITransformType.None);
 
 			LevelManager.main.SetMissionNum(MissionType.RemoveBoss, 1);
+			AchievementManager.main.CheckKillEnemy();
 	}
 
 	protected virtual void OnDestroy(){

@@ -26,6 +26,11 @@ public class SaleItemManager : MonoBehaviour
         }
     }
 
+    void Start()
+    {
+        CheckItem();
+    }
+
     public bool CheckItem()
     {
         // Below level 15 no offers are loaded, added or saved.

@@ -20,6 +20,7 @@ namespace UnityEngine.Events
         public Object target;
         public string methodName;
         public UnityEventCallState callState = UnityEventCallState.RuntimeOnly;
+        public bool hasBoolArgument, boolArgument;
     }
 
     [Serializable]
@@ -42,11 +43,12 @@ namespace UnityEngine.Events
 
         // Host-side (the editor's UnityEventTools.AddPersistentListener): the delegate's target must
         // be a UnityEngine.Object; the call is kept as target + method name.
-        protected void AddPersistent(Delegate d)
+        // A bool argument is the static argument the inspector stores with the call.
+        protected void AddPersistent(Delegate d, bool? argument = null)
         {
             Object t = d.Target as Object;
             if (t == null) throw new ArgumentException("persistent listener target must be a UnityEngine.Object");
-            Persistent.Add(new PersistentCall { target = t, methodName = d.Method.Name });
+            Persistent.Add(new PersistentCall { target = t, methodName = d.Method.Name, hasBoolArgument = argument.HasValue, boolArgument = argument ?? false });
         }
 
         protected void InvokeAll(object[] args)
@@ -54,9 +56,10 @@ namespace UnityEngine.Events
             foreach (var pc in Persistent.ToArray())
             {
                 if (pc.callState == UnityEventCallState.Off || pc.target == null || string.IsNullOrEmpty(pc.methodName)) continue;
-                MethodInfo m = FindMethod(pc.target.GetType(), pc.methodName, args.Length);
+                object[] a = pc.hasBoolArgument ? new object[] { pc.boolArgument } : args;
+                MethodInfo m = FindMethod(pc.target.GetType(), pc.methodName, a.Length);
                 if (m == null) continue;
-                m.Invoke(pc.target, m.GetParameters().Length == 0 ? null : args);
+                m.Invoke(pc.target, m.GetParameters().Length == 0 ? null : a);
             }
             foreach (var d in Calls.ToArray()) d.DynamicInvoke(args);
         }
@@ -83,6 +86,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { AddCall(call); }
         public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void AddPersistentListener(UnityAction call) { AddPersistent(call); }
+        public void AddPersistentListener(UnityAction<bool> call, bool argument) { AddPersistent(call, argument); }
         public void Invoke() { InvokeAll(new object[0]); }
     }
 
