@@ -103,7 +103,6 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "melvavia.game.indiboy";
         public static int targetFrameRate { get; set; } = -1;
 
         /// <summary>Host side: the last address OpenURL was asked to open, and whether Quit was called.</summary>
