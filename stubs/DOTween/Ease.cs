@@ -1,23 +1,12 @@
 // Stand-in for DOTween (DG.Tweening): the enums and the easing curves (the usual textbook
-// formulas: sine, power 2-5, expo, circ, elastic, back, bounce).
+// formulas: power 2, 4, 5, back, bounce).
 using System;
 
 namespace DG.Tweening
 {
-    public enum Ease
-    {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
-    }
-
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum UpdateType { Normal, Late, Fixed, Manual }
+    public enum Ease { Linear, OutQuad, InOutQuart, InQuint, InBack, InOutBounce }
 
     public delegate void TweenCallback();
-    public delegate void TweenCallback<in T>(T value);
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
@@ -30,50 +19,14 @@ namespace DG.Tweening
             switch (e)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-                case Ease.InOutSine: return -((float)Math.Cos(Math.PI * t) - 1f) / 2f;
-                case Ease.InQuad: return In(t, 2); case Ease.OutQuad: return Out(t, 2); case Ease.InOutQuad: return InOut(t, 2);
-                case Ease.InCubic: return In(t, 3); case Ease.OutCubic: return Out(t, 3); case Ease.InOutCubic: return InOut(t, 3);
-                case Ease.InQuart: return In(t, 4); case Ease.OutQuart: return Out(t, 4); case Ease.InOutQuart: return InOut(t, 4);
-                case Ease.InQuint: return In(t, 5); case Ease.OutQuint: return Out(t, 5); case Ease.InOutQuint: return InOut(t, 5);
-                case Ease.InExpo: return t <= 0f ? 0f : (float)Math.Pow(2, 10 * t - 10);
-                case Ease.OutExpo: return t >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * t);
-                case Ease.InOutExpo:
-                    if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                    return t < 0.5f ? (float)Math.Pow(2, 20 * t - 10) / 2f : (2f - (float)Math.Pow(2, -20 * t + 10)) / 2f;
-                case Ease.InCirc: return 1f - (float)Math.Sqrt(Math.Max(0, 1 - t * t));
-                case Ease.OutCirc: return (float)Math.Sqrt(Math.Max(0, 1 - (t - 1) * (t - 1)));
-                case Ease.InOutCirc:
-                    return t < 0.5f ? (1f - (float)Math.Sqrt(Math.Max(0, 1 - 4 * t * t))) / 2f
-                                    : ((float)Math.Sqrt(Math.Max(0, 1 - (2 - 2 * t) * (2 - 2 * t))) + 1f) / 2f;
-                case Ease.InElastic:
-                    if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                    return -(float)(Math.Pow(2, 10 * t - 10) * Math.Sin((10 * t - 10.75) * 2 * Math.PI / 3));
-                case Ease.OutElastic:
-                    if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                    return (float)(Math.Pow(2, -10 * t) * Math.Sin((10 * t - 0.75) * 2 * Math.PI / 3)) + 1f;
-                case Ease.InOutElastic:
-                    if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                    double s = Math.Sin((20 * t - 11.125) * 2 * Math.PI / 4.5);
-                    return t < 0.5f ? -(float)(Math.Pow(2, 20 * t - 10) * s) / 2f : (float)(Math.Pow(2, -20 * t + 10) * s) / 2f + 1f;
+                case Ease.InOutQuart: return InOut(t, 4);
+                case Ease.InQuint: return (float)Math.Pow(t, 5);
                 case Ease.InBack: return (Back + 1) * t * t * t - Back * t * t;
-                case Ease.OutBack: { float u = t - 1f; return 1f + (Back + 1) * u * u * u + Back * u * u; }
-                case Ease.InOutBack:
-                {
-                    float c = Back * 1.525f;
-                    return t < 0.5f ? (4 * t * t * ((c + 1) * 2 * t - c)) / 2f
-                                    : ((2 * t - 2) * (2 * t - 2) * ((c + 1) * (2 * t - 2) + c) + 2) / 2f;
-                }
-                case Ease.InBounce: return 1f - OutBounce(1f - t);
-                case Ease.OutBounce: return OutBounce(t);
                 case Ease.InOutBounce: return t < 0.5f ? (1f - OutBounce(1f - 2 * t)) / 2f : (1f + OutBounce(2 * t - 1f)) / 2f;
-                default: return Out(t, 2);
+                default: return 1f - (1f - t) * (1f - t);
             }
         }
 
-        static float In(float t, int p) { return (float)Math.Pow(t, p); }
-        static float Out(float t, int p) { return 1f - (float)Math.Pow(1 - t, p); }
         static float InOut(float t, int p) { return t < 0.5f ? (float)(Math.Pow(2, p - 1) * Math.Pow(t, p)) : 1f - (float)Math.Pow(2 - 2 * t, p) / 2f; }
 
         static float OutBounce(float t)

@@ -11,7 +11,6 @@ namespace UnityEngine
         [SerializeField] private List<string> m_Names = new List<string>();
         private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
-        public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
 
         public AnimationState this[string name]
         {
@@ -38,7 +37,6 @@ namespace UnityEngine
             return m_Animation && m_Animation.name == name ? m_Animation : null;
         }
 
-        public bool Play() { return m_Animation ? Play(m_Animation.name) : false; }
 
         public bool Play(string animation)
         {
@@ -50,13 +48,7 @@ namespace UnityEngine
         }
 
         public void Stop() { foreach (var s in states.Values) { s.playing = false; s.time = 0f; } }
-        public void Stop(string name) { var s = this[name]; s.playing = false; s.time = 0f; }
         public void Sample() { }
-        public bool IsPlaying(string name) { AnimationState s; return states.TryGetValue(name, out s) && s.running; }
 
-        public bool isPlaying
-        {
-            get { foreach (var s in states.Values) if (s.running) return true; return false; }
-        }
     }
 }

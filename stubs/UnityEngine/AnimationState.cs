@@ -18,7 +18,5 @@ namespace UnityEngine
             set { frozen = value; start = Time.time - value / Mathf.Max(speed, 0.0001f); }
         }
 
-        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-        internal bool running { get { return playing && time < length; } }
     }
 }

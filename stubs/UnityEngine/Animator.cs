@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         internal string mName;
         internal float mTime;
-        public float length { get { return 1f; } }
-        public float normalizedTime { get { return mTime; } }
         public bool IsName(string name) { return mName != null && (mName == name || mName.EndsWith("." + name)); }
     }
 
@@ -23,19 +21,13 @@ namespace UnityEngine
         [System.NonSerialized] private string state;
         [System.NonSerialized] private float stateStart;
 
-        public float speed { get { return m_Speed; } set { m_Speed = value; } }
 
         void Enter(string name) { state = name; stateStart = Time.time; }
 
         public void SetTrigger(string name) { Enter(name); }
-        public void ResetTrigger(string name) { }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
         public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Enter(stateName); stateStart -= normalizedTime / Mathf.Max(m_Speed, 0.0001f); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

@@ -13,14 +13,11 @@ namespace UnityEngine
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_Mute;
         [System.NonSerialized] private float endTime = -1f;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool isPlaying { get { return endTime >= 0f && (m_Loop || Time.time < endTime); } }
 
         public void Play()
@@ -36,6 +33,5 @@ namespace UnityEngine
             if (clip && isActiveAndEnabled) played.Add(clip.name);
         }
 
-        public void Stop() { endTime = -1f; }
     }
 }

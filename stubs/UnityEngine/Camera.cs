@@ -12,8 +12,6 @@ namespace UnityEngine
         [SerializeField] private bool m_Orthographic;
         [SerializeField] private float m_OrthographicSize = 5f;
         [SerializeField] private Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        [SerializeField] private int m_CullingMask = -1;
-        [SerializeField] private float m_Depth;
 
         public Camera() { all.Add(this); }
 
@@ -30,11 +28,7 @@ namespace UnityEngine
         }
 
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
         public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
-        public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
-        public float depth { get { return m_Depth; } set { m_Depth = value; } }
 
         // Full-screen viewport: x, y in pixels from the bottom left, z the distance along the view.
         public Vector3 WorldToScreenPoint(Vector3 position)

@@ -18,21 +18,11 @@ namespace UnityEngine
         public bool CompareTag(string t) { return mGameObject.tag == t; }
 
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return mGameObject.GetComponents(type); }
-        public void GetComponents<T>(List<T> results) { mGameObject.GetComponents(results); }
         public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return mGameObject.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(List<T> results) { mGameObject.GetComponentsInChildren(results); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { mGameObject.GetComponentsInChildren(includeInactive, results); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return mGameObject.GetComponentsInChildren(type, includeInactive); }
         public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
-        public Component GetComponentInParent(Type type) { return mGameObject.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return mGameObject.GetComponentsInParent<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -59,7 +49,6 @@ namespace UnityEngine
     {
         internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
 
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -84,7 +73,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in mCoroutines.ToArray()) if (c.mRoot == routine) c.Stop(); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopCoroutine(string methodName) { foreach (var c in mCoroutines.ToArray()) if (c.mMethod == methodName) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in mCoroutines.ToArray()) c.Stop(); }
@@ -94,54 +82,14 @@ namespace UnityEngine
         {
             EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
         }
-        public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == (object)this); }
-        public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-        public bool IsInvoking() { return EngineHost.invokes.Any(i => i.owner == (object)this); }
-        public bool IsInvoking(string methodName) { return EngineHost.invokes.Any(i => i.owner == (object)this && i.method == methodName); }
     }
 
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float mSeconds;
         public WaitForSeconds(float seconds) { mSeconds = seconds; }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float mUntil = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (mUntil < 0f) mUntil = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < mUntil) return true;
-                mUntil = -1f;
-                return false;
-            }
-        }
-    }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> mPredicate;
-        public WaitUntil(Func<bool> predicate) { mPredicate = predicate; }
-        public override bool keepWaiting { get { return !mPredicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> mPredicate;
-        public WaitWhile(Func<bool> predicate) { mPredicate = predicate; }
-        public override bool keepWaiting { get { return mPredicate(); } }
     }
 
     // A running coroutine: a stack of enumerators (nested IEnumerators run inside it) and what it waits for.
@@ -176,7 +124,6 @@ namespace UnityEngine
             if (endOfFrame || Time.frameCount < mMinFrame) return false;
             if (mWait is WaitForSeconds) return Time.time >= mResumeAt;
             if (mWait is Coroutine c) return c.mDone;
-            if (mWait is CustomYieldInstruction y) return !y.keepWaiting;
             if (mWait is AsyncOperation a) return a.isDone;
             return true;
         }
@@ -199,7 +146,6 @@ namespace UnityEngine
                 object y = top.Current;
                 mWait = y;
                 mMinFrame = Time.frameCount + 1;
-                if (y is CustomYieldInstruction cy) { if (cy.keepWaiting) return; continue; }
                 if (y is IEnumerator e) { mStack.Push(e); continue; }
                 if (y is Coroutine c) { if (c.mDone) continue; c.mWaiter = this; return; }
                 if (y is AsyncOperation a && a.isDone) continue;

@@ -26,11 +26,8 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return mTransform; } }
-        public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) { return tag == t; }
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(transform.root.gameObject.mScene); } }
         public bool activeSelf { get { return mActiveSelf; } }
         public bool activeInHierarchy { get { return mActiveSelf && (transform.mParent == null || transform.mParent.gameObject.activeInHierarchy); } }
         internal bool IsAsset { get { for (var t = transform; t != null; t = t.mParent) if (t.gameObject.mAsset) return true; return false; } }
@@ -85,12 +82,9 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { foreach (var c in mComponents) if (type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() { return mComponents.OfType<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return mComponents.Where(type.IsInstanceOfType).ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(mComponents.OfType<T>()); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return null;
@@ -105,9 +99,6 @@ namespace UnityEngine
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); CollectChildren(typeof(T), includeInactive, l); return l.ToArray(); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); CollectChildren(typeof(T), includeInactive, results); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { var l = new List<Component>(); CollectChildren(type, includeInactive, l); return l.ToArray(); }
         void CollectChildren<T>(Type type, bool includeInactive, List<T> list)
         {
             if (!includeInactive && !activeInHierarchy) return;
@@ -127,13 +118,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            for (var t = transform; t != null; t = t.mParent)
-                if (includeInactive || t.gameObject.activeInHierarchy) l.AddRange(t.gameObject.mComponents.OfType<T>());
-            return l.ToArray();
-        }
 
         public static GameObject Find(string name)
         {
@@ -152,8 +136,5 @@ namespace UnityEngine
             }
             return EngineHost.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return EngineHost.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return EngineHost.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 }

@@ -21,13 +21,7 @@ namespace UnityEngine
             floats = new Dictionary<string, float>(source.floats);
         }
 
-        public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
-        public Texture mainTexture { get { return m_MainTexture; } set { m_MainTexture = value; } }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
     }
 }

@@ -12,10 +12,7 @@ namespace UnityEngine
         public float duration { get { return m_Duration; } set { m_Duration = value; } }
         public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
         public uint randomSeed { get { return m_RandomSeed; } set { m_RandomSeed = value; } }
-        public bool isPlaying { get { return playing; } }
 
         public void Play() { playing = true; }
-        public void Stop() { playing = false; }
-        public void Clear() { }
     }
 }

@@ -37,11 +37,6 @@ namespace UnityEngine
     {
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
     }
 
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
@@ -69,7 +64,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.m_Mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
         public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -82,7 +76,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
         public static bool queriesHitTriggers = true;
 
         static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction q)
@@ -137,14 +130,6 @@ namespace UnityEngine
             return hit.collider != null;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(origin, direction, Vector3.zero, out _, maxDistance, layerMask, queryTriggerInteraction);
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(origin, direction, Vector3.zero, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        }
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Cast(start, end - start, Vector3.zero, out _, (end - start).magnitude, layerMask, queryTriggerInteraction);
@@ -156,14 +141,6 @@ namespace UnityEngine
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Cast(center, direction, Extents(halfExtents, orientation), out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        }
-        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo)
-        {
-            return BoxCast(center, halfExtents, direction, out hitInfo, Quaternion.identity);
-        }
-        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(center, direction, Extents(halfExtents, orientation), out _, maxDistance, layerMask, queryTriggerInteraction);
         }
         // Half extents of a rotated box, as an axis-aligned box.
         static Vector3 Extents(Vector3 h, Quaternion q)

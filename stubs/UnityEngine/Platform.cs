@@ -28,21 +28,17 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pendingDown = new HashSet<KeyCode>(), pendingUp = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Touch[] mTouches = new Touch[0];
 
         // ---- host side ----
         /// <summary>Presses (down) or releases a key; seen by the next frame.</summary>
         public static void SetKey(KeyCode key, bool isDown) { if (isDown) pendingDown.Add(key); else pendingUp.Add(key); }
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-        public static void SetMouseButton(int button, bool isDown) { SetKey(KeyCode.Mouse0 + button, isDown); }
         public static void SetTouches(params Touch[] touches) { mTouches = touches ?? new Touch[0]; }
         internal static void NextFrame()
         {
@@ -53,19 +49,16 @@ namespace UnityEngine
         }
         internal static void Reset()
         {
-            held.Clear(); down.Clear(); up.Clear(); pendingDown.Clear(); pendingUp.Clear(); axes.Clear();
+            held.Clear(); down.Clear(); up.Clear(); pendingDown.Clear(); pendingUp.Clear();
             mTouches = new Touch[0]; mousePosition = Vector3.zero;
         }
 
         // ---- Unity API ----
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { float v = GetAxis(axisName); return v > 0f ? 1f : v < 0f ? -1f : 0f; }
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return mTouches.Length; } }
         public static Touch[] touches { get { return (Touch[])mTouches.Clone(); } }
@@ -75,7 +68,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get; set; } = 420f;
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
@@ -96,14 +88,9 @@ namespace UnityEngine
             get { if (!mMade) { Directory.CreateDirectory(mPersistent); mMade = true; } return mPersistent; }
             set { mPersistent = value; mMade = false; }
         }
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static string version { get; set; } = "1.0";
-        public static int targetFrameRate { get; set; } = -1;
 
         /// <summary>Host side: the last address OpenURL was asked to open, and whether Quit was called.</summary>
         public static string lastOpenedURL { get; set; }
@@ -135,13 +122,9 @@ namespace UnityEngine
         static void Remove(string key) { Data.i.Remove(key); store.f.Remove(key); store.s.Remove(key); }
 
         public static void SetInt(string key, int value) { Remove(key); store.i[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); store.f[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); store.s[key] = value; Save(); }
         public static int GetInt(string key, int defaultValue = 0) { return Data.i.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Data.f.TryGetValue(key, out var v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Data.s.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static bool HasKey(string key) { return Data.i.ContainsKey(key) || store.f.ContainsKey(key) || store.s.ContainsKey(key); }
-        public static void DeleteKey(string key) { Remove(key); Save(); }
         public static void DeleteAll() { store = new Store(); loadedFrom = FilePath; Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data)); }
         internal static void Reset() { store = null; loadedFrom = null; }
@@ -154,7 +137,6 @@ namespace UnityEngine
         public TextAsset(string text) { mBytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { mBytes = bytes; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(mBytes).TrimStart('\uFEFF'); } }
-        public byte[] bytes { get { return mBytes; } }
         public override string ToString() { return text; }
     }
 
@@ -192,7 +174,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -204,7 +185,6 @@ namespace UnityEngine
         }
 
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             path = Norm(path);
@@ -229,6 +209,5 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { mDone = true }; }
     }
 }

@@ -10,13 +10,11 @@ namespace UnityEngine
         [SerializeField] private Material[] m_Materials = new Material[1];
         [SerializeField] private ShadowCastingMode m_CastShadows = ShadowCastingMode.On;
         [SerializeField] private bool m_ReceiveShadows = true;
-        [SerializeField] private int m_SortingOrder;
         [System.NonSerialized] private bool instanced;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public ShadowCastingMode shadowCastingMode { get { return m_CastShadows; } set { m_CastShadows = value; } }
         public bool receiveShadows { get { return m_ReceiveShadows; } set { m_ReceiveShadows = value; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 
         public Material sharedMaterial
         {

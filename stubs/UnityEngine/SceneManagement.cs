@@ -25,8 +25,6 @@ namespace UnityEngine.SceneManagement
         readonly string mName;
         internal Scene(string name) { mName = name; }
         public string name { get { return mName; } }
-        public int buildIndex { get { return SceneManager.names.IndexOf(mName); } }
-        public bool IsValid() { return mName != null; }
         public static bool operator ==(Scene a, Scene b) { return a.mName == b.mName; }
         public static bool operator !=(Scene a, Scene b) { return a.mName != b.mName; }
         public override bool Equals(object o) { return o is Scene s && s == this; }
@@ -53,12 +51,9 @@ namespace UnityEngine.SceneManagement
             mActive = new Scene("");
         }
 
-        public static Scene GetActiveScene() { return mActive; }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Queue(sceneName, mode); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Queue(names[sceneBuildIndex], mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Queue(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return Queue(names[sceneBuildIndex], mode); }
 
         static AsyncOperation Queue(string name, LoadSceneMode mode)
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
         public Sprite() { }
 
         public Texture2D texture { get { return m_Texture; } }
-        public Rect rect { get { return m_Rect; } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {

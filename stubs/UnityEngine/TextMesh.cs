@@ -5,10 +5,8 @@ namespace UnityEngine
     {
         [SerializeField] private string m_Text = "";
         [SerializeField] private Font m_Font;
-        [SerializeField] private Color m_Color = Color.white;
 
         public string text { get { return m_Text; } set { m_Text = value; } }
         public Font font { get { return m_Font; } set { m_Font = value; } }
-        public Color color { get { return m_Color; } set { m_Color = value; } }
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine.Advertisements
         public static bool isInitialized { get; private set; }
 
         public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
-        public static bool IsReady(string placementId = null) { return isInitialized; }
 
         public static void Show(string placementId) { Show(placementId, null); }
         public static void Show(string placementId, ShowOptions showOptions)

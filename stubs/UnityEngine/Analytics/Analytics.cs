@@ -10,10 +10,6 @@ namespace UnityEngine.Analytics
     {
         public static readonly List<KeyValuePair<string, IDictionary<string, object>>> events = new List<KeyValuePair<string, IDictionary<string, object>>>();
 
-        public static AnalyticsResult CustomEvent(string customEventName)
-        {
-            return CustomEvent(customEventName, null);
-        }
 
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {

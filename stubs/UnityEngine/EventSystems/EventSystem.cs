@@ -5,9 +5,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-        public bool sendNavigationEvents = true;
-        public int pixelDragThreshold = 10;
-        public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject { get; private set; }
         public bool alreadySelecting { get; private set; }
 
@@ -23,7 +20,6 @@ namespace UnityEngine.EventSystems
             alreadySelecting = false;
         }
 
-        public bool IsPointerOverGameObject() { return false; }
         public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }

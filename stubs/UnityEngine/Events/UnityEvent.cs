@@ -8,9 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
 
@@ -36,10 +33,6 @@ namespace UnityEngine.Events
         protected void RemoveCall(Delegate d) { int i = Calls.LastIndexOf(d); if (i >= 0) Calls.RemoveAt(i); }
         public void RemoveAllListeners() { Calls.Clear(); }
 
-        public int GetPersistentEventCount() { return Persistent.Count; }
-        public Object GetPersistentTarget(int index) { return Persistent[index].target; }
-        public string GetPersistentMethodName(int index) { return Persistent[index].methodName; }
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { Persistent[index].callState = state; }
 
         // Host-side (the editor's UnityEventTools.AddPersistentListener): the delegate's target must
         // be a UnityEngine.Object; the call is kept as target + method name.
@@ -94,35 +87,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-        public void AddPersistentListener(UnityAction<T0> call) { AddPersistent(call); }
         public void Invoke(T0 arg0) { InvokeAll(new object[] { arg0 }); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-        public void AddPersistentListener(UnityAction<T0, T1> call) { AddPersistent(call); }
-        public void Invoke(T0 arg0, T1 arg1) { InvokeAll(new object[] { arg0, arg1 }); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-        public void AddPersistentListener(UnityAction<T0, T1, T2> call) { AddPersistent(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { InvokeAll(new object[] { arg0, arg1, arg2 }); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveCall(call); }
-        public void AddPersistentListener(UnityAction<T0, T1, T2, T3> call) { AddPersistent(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { InvokeAll(new object[] { arg0, arg1, arg2, arg3 }); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Button: a click (OnPointerClick/OnSubmit, as the host's input would
+// Stand-in for UnityEngine.UI.Button: a click (OnPointerClick, as the host's input would
 // send) raises onClick when the button is active, enabled and interactable.
 using System;
 using UnityEngine.Events;
@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
@@ -24,7 +24,5 @@ namespace UnityEngine.UI
             if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
             Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine.UI
             [SerializeField] private Sprite m_Image;
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
             public string text { get { return m_Text; } set { m_Text = value; } }
             public Sprite image { get { return m_Image; } set { m_Image = value; } }
         }
@@ -29,13 +27,10 @@ namespace UnityEngine.UI
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
         public List<OptionData> options { get { return m_Options ?? (m_Options = new List<OptionData>()); } set { m_Options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get { return m_OnValueChanged ?? (m_OnValueChanged = new DropdownEvent()); } set { m_OnValueChanged = value; } }
 
         public int value { get { return m_Value; } set { Set(value, true); } }
-        public void SetValueWithoutNotify(int input) { Set(input, false); }
 
         void Set(int input, bool sendCallback)
         {
@@ -52,9 +47,5 @@ namespace UnityEngine.UI
             if (m_CaptionImage != null) { m_CaptionImage.sprite = data.image; m_CaptionImage.enabled = data.image != null; }
         }
 
-        public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
-        public void AddOptions(List<string> options) { foreach (string s in options) this.options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) this.options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
     }
 }

@@ -8,17 +8,12 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private RectTransform m_Viewport;
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
-        [SerializeField] private MovementType m_MovementType = MovementType.Elastic;
-        [SerializeField] private bool m_Inertia = true;
-        [SerializeField] private float m_DecelerationRate = 0.135f;
-        [SerializeField] private float m_ScrollSensitivity = 1f;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         private Vector2 m_NormalizedPosition;
 
@@ -26,11 +21,6 @@ namespace UnityEngine.UI
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
         public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-        public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-        public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged ?? (m_OnValueChanged = new ScrollRectEvent()); } set { m_OnValueChanged = value; } }
 
         public Vector2 normalizedPosition
@@ -46,6 +36,5 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition { get { return m_NormalizedPosition.x; } set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); } }
         public float verticalNormalizedPosition { get { return m_NormalizedPosition.y; } set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); } }
 
-        public virtual void StopMovement() { velocity = Vector2.zero; }
     }
 }

@@ -5,13 +5,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable
     {
-        public enum ToggleTransition { None, Fade }
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
-        public Graphic graphic;
         [SerializeField] private ToggleGroup m_Group;
         [SerializeField] private bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
@@ -62,7 +59,5 @@ namespace UnityEngine.UI
             if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
             if (IsActive() && IsInteractable()) isOn = !isOn;
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
     }
 }
