@@ -425,7 +425,7 @@ public static partial class GameWorld
         {
             Level("Level01", "T1 C2", "", "G100", "hint", ".T.", ".c.", ".c.", ".S."),
             Level("Level02", "T1 C3", "M15", "D20", "", "2.T", "...", "314", ".S."),
-            Level("Level03", "T1 C2", "T90", "I2", "", ".T.", ".D.", "b.!", "@S."),
+            Level("Level03", "T1 C2", "T90", "I2", "", ".T.", ".D.", "b.!", "$S."),
             Level("Level04", "K2", "M40", "G200", "", "H...H", ".....", ".K.K.", ".....", "..S.."),
             Level("Level05", "T1", "", "D30", "top", "T....", "...X.", "..>..", ".A...", ".S..."),
             Level("Level06", "T1", "", "G150", "", ".T.", "...", "   ", ".M.", ".S."),

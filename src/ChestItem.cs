@@ -120,8 +120,10 @@ public class ChestItem : WELROZO.LevelTiles, WELROZO.ISmashable{
 			switch (tItem) {
 				case TreasureItemType.Coin:
 				case TreasureItemType.Heart:
-					// Coin and Heart rewards wait delay seconds, so the open animation plays
-					// first.
+				case TreasureItemType.LimitationMove:
+				case TreasureItemType.LimitationTime:
+					// Coin, Heart, move and time rewards wait delay seconds, so the open
+					// animation plays first.
 					Invoke ("OpenChest", delay);
 					break;
 

@@ -152,6 +152,11 @@ public class Jobs : Game
         Cleared(3);
         Play(3);
         var door = GameObject.Find("leaf").GetComponent<BoxCollider>();
+        Tap("Left");
+        Wait(1);
+        float time = Session.timeLeft;
+        Tap("Left");
+        WaitFor(() => Session.timeLeft > time, 3); // the time chest adds 2 s
         Tap("Right", "Forward");
         Wait(1);
         Tap("Forward");
