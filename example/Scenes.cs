@@ -23,6 +23,7 @@ public static partial class GameWorld
         EngineHost.Reset();
         Application.persistentDataPath = Path.GetFullPath(saveDir);
         Application.systemLanguage = language;
+        Application.identifier = "com.example.tilepuzzle";
         sprites.Clear();
         GameConsole.Mark();
         EngineHost.Load(BuildAssets);

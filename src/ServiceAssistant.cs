@@ -37,6 +37,6 @@ public class ServiceAssistant : MonoBehaviour
     {
         if (platform == RuntimePlatform.IPhonePlayer && Project.main)
             return "https://itunes.apple.com/app/id" + Project.main.ios_AppID;
-        return "https://play.google.com/store/apps/details?id=melvavia.game.indiboy";
+        return "https://play.google.com/store/apps/details?id=" + Application.identifier;
     }
 }

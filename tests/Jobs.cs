@@ -574,6 +574,7 @@ public class Jobs : Game
         Assert.Equal(n + 2, AndroidSocialGate.Shared.Count);
         Assert.Contains("play.google.com", AndroidSocialGate.Shared[n].Message);
         Assert.NotNull((object)AndroidSocialGate.Shared[n + 1].Image);
+        Assert.EndsWith("details?id=com.example.tilepuzzle", AndroidSocialGate.Shared[n + 1].Message);
         Assert.Contains("youtube.com", Application.lastOpenedURL);
         User.SaveCurLevelScore(LevelType.C, 42);
         Tap("Home", "Endless");

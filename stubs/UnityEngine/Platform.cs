@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Input (set by the host), KeyCode, Touch, Screen, Application
-// (persistentDataPath on disk, settable by the host), PlayerPrefs (a JSON file in
-// persistentDataPath), Resources (assets registered by the host; TextAssets from Resources/
-// beside the program) and TextAsset.
+// (persistentDataPath on disk and the bundle identifier, settable by the host), PlayerPrefs
+// (a JSON file in persistentDataPath), Resources (assets registered by the host; TextAssets
+// from Resources/ beside the program) and TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,6 +91,7 @@ namespace UnityEngine
         public static bool isMobilePlatform { get { return true; } }
         public static bool isPlaying { get { return true; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static string identifier { get; set; }
 
         /// <summary>Host side: the last address OpenURL was asked to open, and whether Quit was called.</summary>
         public static string lastOpenedURL { get; set; }
