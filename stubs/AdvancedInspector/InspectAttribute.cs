@@ -1,5 +1,5 @@
 // Stand-in for Advanced Inspector's InspectAttribute: marks a member for the inspector, optionally
-// shown only when the named method/property answers true. Editor-only, so it only keeps its values.
+// shown only when the named method/property answers true. Editor-only, so it keeps nothing.
 using System;
 
 namespace AdvancedInspector
@@ -7,14 +7,7 @@ namespace AdvancedInspector
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class InspectAttribute : Attribute
     {
-        public string MemberName { get; private set; }
-        public bool Inverted { get; private set; }
-
         public InspectAttribute() { }
-        public InspectAttribute(string memberName, bool inverted = false)
-        {
-            MemberName = memberName;
-            Inverted = inverted;
-        }
+        public InspectAttribute(string memberName, bool inverted = false) { }
     }
 }

@@ -56,7 +56,7 @@ public static class AndroidSocialGate
 {
     public class Share
     {
-        public string Caption, Message, PackageNamePattern;
+        public string Caption, Message;
         public Texture2D Image;
     }
 
@@ -69,7 +69,7 @@ public static class AndroidSocialGate
 
     public static void StartShareIntent(string caption, string message, Texture2D image, string packageNamePattern)
     {
-        Shared.Add(new Share { Caption = caption, Message = message, Image = image, PackageNamePattern = packageNamePattern });
+        Shared.Add(new Share { Caption = caption, Message = message, Image = image });
     }
 }
 

@@ -5,13 +5,9 @@ namespace SA.AndroidNative.Firebase
 {
     public static class Analytics
     {
-        public static bool IsInitialized { get; private set; }
         public static readonly List<KeyValuePair<string, Dictionary<string, object>>> Events = new List<KeyValuePair<string, Dictionary<string, object>>>();
 
-        public static void Init()
-        {
-            IsInitialized = true;
-        }
+        public static void Init() { }
 
         public static void LogEvent(string name, Dictionary<string, object> data)
         {

@@ -1,6 +1,6 @@
 // Stand-in for Android Native's Google Play leaderboards and player (GooglePlayManager, GPLeaderBoard,
 // GPScore, GooglePlayerTemplate, GP_LeaderboardResult): scores are kept in memory per leaderboard id
-// and ranked by score; showing a leaderboard or unlocking an achievement is recorded.
+// and ranked by score; showing a leaderboard is recorded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,7 +96,6 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 
     public GooglePlayerTemplate player { get; private set; }
     public readonly List<string> ShownLeaderBoards = new List<string>();
-    public readonly List<string> UnlockedAchievements = new List<string>();
 
     readonly Dictionary<string, GPLeaderBoard> boards = new Dictionary<string, GPLeaderBoard>();
     readonly Dictionary<string, GooglePlayerTemplate> players = new Dictionary<string, GooglePlayerTemplate>();
@@ -150,11 +149,7 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
         ShownLeaderBoards.Add(id);
     }
 
-    public void UnlockAchievement(string achievementName)
-    {
-        if (player != null && !UnlockedAchievements.Contains(achievementName))
-            UnlockedAchievements.Add(achievementName);
-    }
+    public void UnlockAchievement(string achievementName) { }
 
     void OnDestroy()
     {

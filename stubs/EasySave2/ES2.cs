@@ -7,12 +7,7 @@ public class ES2Settings
 {
     public enum SaveLocation { File }
 
-    public SaveLocation saveLocation;
-
-    public ES2Settings(SaveLocation location)
-    {
-        saveLocation = location;
-    }
+    public ES2Settings(SaveLocation location) { }
 }
 
 public static class ES2

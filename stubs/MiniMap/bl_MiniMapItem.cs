@@ -7,14 +7,12 @@ public class bl_MiniMapItem : MonoBehaviour
     internal bl_MiniMap map;
     public Transform Target;
     public Sprite Icon;
-    public Color IconColor = Color.white;
     public Vector3 Position;
 
     internal void SetInfo(bl_MiniMap owner, bl_MMItemInfo info)
     {
         Target = info.Target;
         Icon = info._Sprite;
-        IconColor = info.Color;
         Position = info.Position;
         map = owner;
         OnEnable();
@@ -37,10 +35,7 @@ public class bl_MiniMapItem : MonoBehaviour
         OnDisable();
     }
 
-    public void SetIconColor(Color color)
-    {
-        IconColor = color;
-    }
+    public void SetIconColor(Color color) { }
 
     public void DestroyIt()
     {

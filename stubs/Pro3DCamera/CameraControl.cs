@@ -27,13 +27,11 @@ namespace Pro3DCamera
     {
         public enum CameraType { TopDown }
 
-        public CameraType cameraType;
         public Transform target;
         public CameraDataManager dataManager;
 
         public void SetCameraType(CameraType type)
         {
-            cameraType = type;
             Place();
         }
 

@@ -23,8 +23,6 @@ namespace TextFx
         readonly TextFxUGUI owner;
         Coroutine running;
 
-        public bool Playing { get; private set; }
-
         public TextFxAnimationManager(TextFxUGUI owner) { this.owner = owner; }
 
         public void PlayAnimation(Action onFinish = null) { PlayAnimation(0f, 0, onFinish); }
@@ -32,14 +30,12 @@ namespace TextFx
         public void PlayAnimation(float delay, int animationIndex = 0, Action onFinish = null)
         {
             if (running != null) owner.StopCoroutine(running);
-            Playing = true;
             running = owner.StartCoroutine(Run(delay + owner.animationDuration, onFinish));
         }
 
         IEnumerator Run(float seconds, Action onFinish)
         {
             yield return new WaitForSeconds(seconds);
-            Playing = false;
             running = null;
             if (onFinish != null) onFinish();
         }

@@ -1,14 +1,9 @@
-// Stand-in for UnityEngine's AudioSource: keeps its settings and records what it plays (static
-// `played`: clip names in order); a clip counts as playing until its length has passed, a looped
-// one until stopped. Nothing is heard.
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine's AudioSource: keeps its settings; a clip counts as playing until its
+// length has passed, a looped one until stopped. Nothing is heard.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        public static readonly List<string> played = new List<string>();
-
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private float m_Pitch = 1f;
@@ -23,15 +18,11 @@ namespace UnityEngine
         public void Play()
         {
             if (!m_Clip || !isActiveAndEnabled) return;
-            played.Add(m_Clip.name);
             endTime = Time.time + m_Clip.length / Mathf.Max(Mathf.Abs(m_Pitch), 0.0001f);
         }
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip && isActiveAndEnabled) played.Add(clip.name);
-        }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
     }
 }

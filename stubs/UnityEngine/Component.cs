@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: the GameObject link, component
-// lookups, enabled (OnEnable/OnDisable), coroutines, Invoke and InvokeRepeating.
+// lookups, enabled (OnEnable/OnDisable), coroutines and Invoke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,10 +77,9 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (var c in mCoroutines.ToArray()) if (c.mMethod == methodName) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in mCoroutines.ToArray()) c.Stop(); }
 
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        public void Invoke(string methodName, float time)
         {
-            EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
+            EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, method = methodName, at = Time.time + time });
         }
     }
 

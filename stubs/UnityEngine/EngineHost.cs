@@ -20,7 +20,7 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         internal static int loading;
 
-        internal class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
+        internal class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
         /// <summary>Messages (LogError/LogException) written since the last Reset.</summary>
         public static readonly List<string> Errors = new List<string>();
@@ -61,7 +61,7 @@ namespace UnityEngine
             foreach (var inv in invokes.ToArray())
             {
                 if (Time.time < inv.at || !invokes.Contains(inv)) continue;
-                if (inv.rate > 0f) inv.at += inv.rate; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 if (Object.Alive(inv.owner) && !Send(inv.owner, inv.method))
                     Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
             }
@@ -219,7 +219,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
@@ -228,13 +227,12 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             unscaledTime += dt;
-            realtimeSinceStartup += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Quaternion, Mathf, Color, Color32, Rect, Bounds and Random.
+// Stand-in for UnityEngine's Quaternion, Mathf, Color, Rect, Bounds and Random.
 using System;
 using System.Globalization;
 
@@ -163,13 +163,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Color c && Equals(c); }
         public override int GetHashCode() { return ((Vector4)this).GetHashCode(); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
-    }
-
-    [Serializable]
-    public struct Color32
-    {
-        public byte r, g, b, a;
-        public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
     }
 
     [Serializable]

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool mDone;
         public bool isDone { get { return mDone; } }
         public float progress { get { return mDone ? 1f : 0.9f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }
 
@@ -67,7 +66,6 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var p in pending.ToArray())
             {
-                if (!p.Key.allowSceneActivation) continue;
                 pending.Remove(p);
                 p.Value();
                 p.Key.mDone = true;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's Texture2D: a sized texture; ReadPixels/Apply record the capture (there is
-// no screen to read, so the pixels stay black).
+// Stand-in for UnityEngine's Texture2D: a sized texture; ReadPixels/Apply do nothing (there is no
+// screen to read, so the pixels stay black).
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
@@ -7,8 +7,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public TextureFormat format { get; private set; }
-        public bool pixelsRead { get; private set; }
-        public bool applied { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
@@ -18,8 +16,8 @@ namespace UnityEngine
             format = textureFormat;
         }
 
-        public void ReadPixels(Rect source, int destX, int destY) { pixelsRead = true; }
-        public void Apply() { applied = true; }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
 
     }
 }

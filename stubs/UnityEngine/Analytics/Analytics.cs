@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Analytics: CustomEvent records each event (name and data) in the static
-// `events` list; nothing is sent.
+// Stand-in for UnityEngine.Analytics: CustomEvent takes a named event and sends nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
@@ -8,13 +7,9 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public static readonly List<KeyValuePair<string, IDictionary<string, object>>> events = new List<KeyValuePair<string, IDictionary<string, object>>>();
-
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             if (string.IsNullOrEmpty(customEventName)) return AnalyticsResult.InvalidData;
-            events.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData != null ? new Dictionary<string, object>(eventData) : null));
             return AnalyticsResult.Ok;
         }
     }

@@ -5,8 +5,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        public BaseEventData(EventSystem eventSystem) { currentEventSystem = eventSystem; }
-        public EventSystem currentEventSystem { get; private set; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData

@@ -20,7 +20,6 @@ namespace UnityEngine.UI
                 CanvasGroup g = t.GetComponent<CanvasGroup>();
                 if (g == null || !g.enabled) continue;
                 if (!g.interactable) return false;
-                if (g.ignoreParentGroups) break;
             }
             return true;
         }

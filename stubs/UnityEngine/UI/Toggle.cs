@@ -35,7 +35,7 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
-            if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+            if (m_Group != null && IsActive() && (m_IsOn || !m_Group.AnyTogglesOn()))
             {
                 m_IsOn = true;
                 m_Group.NotifyToggleOn(this, sendCallback);

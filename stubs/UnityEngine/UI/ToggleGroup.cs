@@ -7,10 +7,7 @@ namespace UnityEngine.UI
 {
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
         private readonly List<Toggle> m_Toggles = new List<Toggle>();
-
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
 
         public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
         {
