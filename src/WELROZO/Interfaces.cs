@@ -23,10 +23,7 @@ namespace WELROZO
     /// <summary>Whatever can occupy a GroundCollider.</summary>
     public interface IMyCharacterBase
     {
-        bool GetActive();
-        void Falling();
         string GetTag();
-        WELROZOCharacterController GetController();
     }
 }
 

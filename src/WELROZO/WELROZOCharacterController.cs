@@ -425,19 +425,9 @@ namespace WELROZO
             Died(true);
         }
 
-        public bool GetActive()
-        {
-            return activate;
-        }
-
         public string GetTag()
         {
             return mGo.tag;
-        }
-
-        public WELROZOCharacterController GetController()
-        {
-            return this;
         }
     }
 }
