@@ -21,8 +21,7 @@ namespace UnityEngine
             endTime = Time.time + m_Clip.length / Mathf.Max(Mathf.Abs(m_Pitch), 0.0001f);
         }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public void PlayOneShot(AudioClip clip) { }
 
     }
 }
