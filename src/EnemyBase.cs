@@ -144,9 +144,9 @@ public class EnemyBase : MonoBehaviour, IEnemyAttackRange, RegisteHintAction, IA
 			hAction.HAction(mGo, HintActionType.OnDestroy);
 	}
 	protected virtual void OnTriggerEnter(Collider other){
-		// Only one enter is handled until an exit; any collider sets the flag, even when the tag
-		// does not match.
-		if(isTriggered)	return;
+		// Only one enter of a collider with the hint tag is handled until its exit; other
+		// colliders leave the flag alone.
+		if(isTriggered || !other.CompareTag(hintTrigerTag))	return;
 		isTriggered = true;
 		if((other.CompareTag(hintTrigerTag)) && (hAction != null)& (_proxyType == HintActionType.TriggerEnter)){
 			hAction.HAction(gameObject, HintActionType.TriggerEnter);
@@ -154,7 +154,7 @@ public class EnemyBase : MonoBehaviour, IEnemyAttackRange, RegisteHintAction, IA
 	}
 
 	protected virtual void OnTriggerExit(Collider other){
-		if(!isTriggered) return;
+		if(!isTriggered || !other.CompareTag(hintTrigerTag)) return;
 		isTriggered = false;
 		if((other.CompareTag(hintTrigerTag)) && (hAction != null) & (_proxyType == HintActionType.TriggerExit)){
 			hAction.HAction(gameObject, HintActionType.TriggerExit);

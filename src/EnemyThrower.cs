@@ -45,11 +45,12 @@ public class EnemyThrower : EnemyBase {
 
 
 			// Turns off this enemy's own collider during the line cast so the ray does not hit its
-			// own body; it is turned back on after either result.
+			// own body; it is turned back on as soon as the cast is done, whatever the result.
 			characterController.boxCollider.enabled = false;
 			// Fires only if no barrier lies between this enemy and the player's distance along its
 			// forward; if blocked, it goes back to waiting.
 			if(!Physics.Linecast(mTrans.position + barrierOffset, mTrans.position + mTrans.forward * distanceToPlayer + barrierOffset, characterController.barrierLayerMask)){
+				characterController.boxCollider.enabled = true;
 				characterController.idle = false;
 				characterController.myAnimator.SetTrigger(fireAni);
 				// Spawns the bullet when the throw lands in the animation.

@@ -109,9 +109,11 @@ public class InfinityMode : MonoBehaviour {
             return;
         }
 
-        // One life is spent and saved before the session starts.
-        ProfileAssistant.main.currentUser[ItemID.life]--;
-        ProfileAssistant.main.SaveOnDevice();
+        // One life is spent and saved before the session starts, unless unlimited lives run.
+        if (Reference.Get("UnlimitedLifesSpan") == 0) {
+            ProfileAssistant.main.currentUser[ItemID.life]--;
+            ProfileAssistant.main.SaveOnDevice();
+        }
         curMode = this;
         LevelManager.main.SetlevelType(ltype);
         SessionManager.main.StartSession(0);

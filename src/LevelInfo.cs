@@ -151,5 +151,10 @@ public class LevelInfo : MonoBehaviour {
         lM [MissionType.TargetPosition] = lTar.Count;
         lM [MissionType.MatchKeyHolder] = lKey.Count;
         lM [MissionType.RemoveBoss] = lenemy.Count;
+
+        // Only the missions found in the level are written; the others keep their entries.
+        foreach (var item in lM)
+            if (item.Value > 0)
+                lMissions [item.Key] = item.Value;
     }
 }

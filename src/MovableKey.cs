@@ -184,13 +184,18 @@ using DG.Tweening;
                         }
                     }
                 }
-                // Any landing on a Ground-tagged object makes this key the undo target.
-                lastMoveKey = this;
+                // A pushed key's landing on a Ground-tagged object makes it the undo target; the
+                // landing at load (no previous tile yet) and the undo's own landing do not.
+                if (previousGround && !isUndoMove)
+                    lastMoveKey = this;
             }
+            isUndoMove = false;
         }
     
+        bool isUndoMove;
         public void MovePreviousGround()
         {
+            isUndoMove = true;
             StartCoroutine(SmoothMovement(mTrans.position, previousGround.mTrans.position+(Vector3.up*previousGround.groundHeight), true));
         }
     

@@ -138,6 +138,7 @@ public class MovableObjectBase : MonoBehaviour, IMyCharacterBase, ISmashable
 
 					onSlidingGround= false;
 					onMovingPlatform= false;
+					moveTime= originalMoveTime;
 
 					prevHorizontal	= horizontal;
 					prevVertical	= vertical;
@@ -207,6 +208,12 @@ public class MovableObjectBase : MonoBehaviour, IMyCharacterBase, ISmashable
 			targetGroundCollider= null;
 
         boxCollider.enabled= true;
+
+		// A refused move also ends a slide, so the next push walks at the normal speed.
+		if (!success) {
+			onSlidingGround= false;
+			moveTime= originalMoveTime;
+		}
 
 		return success;
 	}

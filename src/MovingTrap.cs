@@ -191,9 +191,6 @@ public class MovingTrap : MonoBehaviour, IActionBase
         }
 
         target = new Vector3(targetX, mTrap.localPosition.y, mTrap.localPosition.z);
-        // This leg is started but not awaited; the loop immediately starts the next MoveToTarget
-        // on the same target, so both run together.
-        StartCoroutine(MoveToTarget(target));
     }
 
 	private void SetPlatform()

@@ -171,9 +171,9 @@ public class MyItemInfo
         Transform item = null;
         for (int i = 0; i < spawnedItem.Count; i++)
         {
-            // activeInHierarchy is used, so an item whose own flag is on but whose parent is
-            // hidden also counts as free and gets reused.
-            if (!spawnedItem[i].activeInHierarchy)
+            // An item is free while its own flag is off; one destroyed with its parent is passed
+            // over (DespawnAll drops it).
+            if (spawnedItem[i] && !spawnedItem[i].activeSelf)
             {
                 spawnedItem[i].SetActive(true);
                 item = spawnedItem[i].transform;
@@ -195,7 +195,7 @@ public class MyItemInfo
         Transform item = null;
         for (int i = 0; i < spawnedItem.Count; i++)
         {
-            if (!spawnedItem[i].activeInHierarchy)
+            if (spawnedItem[i] && !spawnedItem[i].activeSelf)
             {
                 spawnedItem[i].SetActive(true);
                 item = spawnedItem[i].transform;

@@ -10,11 +10,13 @@ public class ParticleEffect : MonoBehaviour {
     void Start()
     {
 
-        // All systems share one seed. The cast wraps negative ints to large uint values.
+        // All systems share one seed. The cast wraps negative ints to large uint values. A seed
+        // can only be set on a stopped system, so one that plays on awake is stopped first.
         uint randomSeed = (uint)Random.Range(int.MinValue, int.MaxValue);
         ParticleSystem[] particleSystems = GetComponentsInChildren<ParticleSystem>();
         foreach (ParticleSystem subPs in particleSystems)
         {
+            subPs.Stop(false, ParticleSystemStopBehavior.StopEmittingAndClear);
             subPs.randomSeed = randomSeed;
             subPs.Play();
         }

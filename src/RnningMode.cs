@@ -42,6 +42,7 @@ public class RnningMode : MonoBehaviour
         nextDummySpawnDist = UnityEngine.Random.Range(rMin, rMax);
         maxCube = 20;
         while (true) {   
+            yield return null;
         }
     }
 }

@@ -313,6 +313,7 @@ public class SessionManager : MonoBehaviour
         isOnGame = false;
         startGame = false;
 
+        isWarning = false;
         LimitationDisplay.ResetLimitationBGColor();
 
         reachedTheTarget = false;

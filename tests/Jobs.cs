@@ -137,7 +137,11 @@ public class Jobs : Game
         Idle("LevelListUI");
         Tap("Level8");
         WaitFor(() => Session.startGame);
-        Tap("Right", "Right", "Right");
+        var thrower = Object.FindObjectOfType<EnemyThrower>().GetComponent<BoxCollider>();
+        Tap("Right", "Right");
+        WaitFor(() => Object.FindObjectsOfType<Bullet>().Any(b => b.gameObject.activeInHierarchy), 10);
+        Assert.True(thrower.enabled); // its collider is off only for the line of sight check
+        Tap("Right");
         WaitFor(() => Page == "YouLose");
         Tap("LoseRestart");
         WaitFor(() => Session.startGame);
@@ -214,6 +218,11 @@ public class Jobs : Game
         var from = spikes.localPosition;
         WaitFor(() => Object.FindObjectsOfType<Bullet>().Any(b => b.gameObject.activeInHierarchy), 5);
         WaitFor(() => spikes.localPosition != from, 5);
+        WaitFor(() => Mathf.Abs(spikes.localPosition.x) >= 1.5f, 3); // the first leg: one tile
+        float end = spikes.localPosition.x;
+        WaitFor(() => spikes.localPosition.x != end, 2);
+        Wait(1);
+        Assert.InRange(Mathf.Abs(spikes.localPosition.x), 0.2f, 1f); // the two-tile leg takes 1.5 s
     }
 
     [Fact]

@@ -55,6 +55,11 @@ public class Rules : Game
         Assert.Equal(16, lm.EpisodeLevelCount());
         Assert.Equal("ModeB", lm.GetEpisodeLevelInfo(15).name);
         Assert.Equal(0, lm.GetEpisodeLevelInfo(15).levelIndex);
+
+        var info = lm.GetEpisodeLevelInfo(0);
+        info.lMissions.Clear();
+        info.CheckMissionCount(); // the inspector button counts the level's targets and coins
+        Assert.Equal(new[] { (MissionType.TargetPosition, 1f), (MissionType.Coin, 2f) }, info.lMissions.Select(m => (m.Key, m.Value)).ToArray());
     }
 
     [Fact]
@@ -286,6 +291,12 @@ public class Rules : Game
         Tap("StartC");
         Assert.Equal(5, User[ItemID.life]);
         Assert.False(Session.isOnGame);
+        UIAssistant.ProtectChangePage = false;
+        User.unlimited_lifes = DateTime.UtcNow.AddHours(1);
+        User[ItemID.life] = 0;
+        Tap("StartC");
+        Assert.True(Session.isOnGame);
+        Assert.Equal(0, Saved[ItemID.life]); // unlimited lives spend none
     }
 
     [Theory]
@@ -504,8 +515,9 @@ public class Rules : Game
         Assert.False(a.gameObject.activeSelf);
         Assert.Same(a, pool.GetMyItem(MyPoolItem.Portal, Vector3.zero));
         holder.gameObject.SetActive(false);
-        Assert.Same(c, pool.GetMyItem(MyPoolItem.KeyMatchEffect, Vector3.zero)); // free while its parent is hidden
+        Assert.NotSame(c, pool.GetMyItem(MyPoolItem.KeyMatchEffect, Vector3.zero)); // still in use while its parent is hidden
         Assert.Same(holder, c.parent);
+        c.gameObject.SetActive(false);
         var other = new GameObject("other").transform;
         Assert.Same(c, pool.GetMyItem(MyPoolItem.KeyMatchEffect, other, Vector3.zero));
         Assert.Same(other, c.parent);

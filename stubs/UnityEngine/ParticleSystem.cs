@@ -14,5 +14,8 @@ namespace UnityEngine
         public uint randomSeed { get { return m_RandomSeed; } set { m_RandomSeed = value; } }
 
         public void Play() { playing = true; }
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { playing = false; }
     }
+
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 }
