@@ -39,6 +39,12 @@ public class AchievementManager : MonoBehaviour
         ItemCounter.refresh += CheckCollectGold;
         LocalizationAssistant.OnChangeLanguage += OnLocalization;
     }
+    void OnDestroy()
+    {
+        UIAssistant.onShowPage -= OnShowPage;
+        ItemCounter.refresh -= CheckCollectGold;
+        LocalizationAssistant.OnChangeLanguage -= OnLocalization;
+    }
     void OnShowPage(string p)
     {
         // Opening the Achievement page scrolls to the pending reward, then clears it and hides the

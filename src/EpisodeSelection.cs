@@ -35,6 +35,11 @@ public class EpisodeSelection : MonoBehaviour
         EpisodeListBtn.OnChangeEpisode += OnChangeEpisodeIndex;
     }
 
+    void OnDestroy()
+    {
+        EpisodeListBtn.OnChangeEpisode -= OnChangeEpisodeIndex;
+    }
+
     void Start()
     {
         isStarted = true;
@@ -163,7 +168,7 @@ public class EpisodeSelection : MonoBehaviour
         curEpisodeRoot = null;
 
         AsyncOperation ao = SceneManager.LoadSceneAsync(episodeBGScene[curEpisode]);
-        while (ao.isDone)
+        while (!ao.isDone)
         {
             yield return 0;
         }

@@ -84,7 +84,7 @@ public class HintAction : MonoBehaviour
             yield return 0;
         }
         yield return new WaitForSeconds(autostartDelay);
-        StartHint();
+        StartTrigger();
     }
 
     /// <summary>
@@ -174,16 +174,14 @@ public class HintAction : MonoBehaviour
         {
             return;
         }
+        // An action that arrives before the auto-start counts as the start.
+        isStarted = true;
         lTargets[0].RemoveHintAction();
         lTargets.RemoveAt(0);
+        CheckValidateTarget();
 
         if (lTargets.Count > 0)
         {
-            CheckValidateTarget();
-            if (lTargets.Count <= 0)
-            {
-                return;
-            }
             lTargets[0].StartHint();
             if (lTargets[0].htype == HintType.JustDisplay)
             {

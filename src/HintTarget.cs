@@ -134,6 +134,7 @@ public class HintTarget
             mfc.ForceHide();
         }
         mfc = null;
+        htext = null;
         
     }
 
@@ -147,7 +148,7 @@ public class HintTarget
     {
         if (IsUIHintTarget)
         {
-            // The UI marker is spawned only once and reused on later starts.
+            // The UI marker is spawned once per start; RemoveHintAction hides it and lets it go.
             if (htext == null)
             {
                 ip = MyUIItemPoolManager.main.SpawnObject(hintMarker);

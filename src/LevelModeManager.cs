@@ -220,6 +220,12 @@ public class LevelModeManager : MonoBehaviour
 		}
 	}
 
+	private void OnDisable()
+	{
+		// A submit cut off by the panel turning off is not resumed; the next press sends all again.
+		this.isSubmitting = false;
+	}
+
 	private void OnChangePage(string p)
 	{
 		if(p == "InfinityMode")
@@ -266,9 +272,11 @@ public class LevelModeManager : MonoBehaviour
 		SA_StatusBar.text = "Score Submit Resul:  " + result.Message;
 		if (result.IsSucceeded)
 		{ 
-			// Each successful submit loads 10 player-centred scores, and that load raises
-			// ActionScoresListLoaded, which refreshes the slots.
+			// Each successful submit loads 10 player-centred scores (the player's own rank) and
+			// the top 10 (the slots show ranks from 1); each load raises ActionScoresListLoaded,
+			// which refreshes the slots.
 			GooglePlayManager.Instance.LoadPlayerCenteredScores(result.Leaderboard.Id, LevelModeManager.displayTime, LevelModeManager.displayCollection, 10);
+			GooglePlayManager.Instance.LoadTopScores(result.Leaderboard.Id, LevelModeManager.displayTime, LevelModeManager.displayCollection, 10);
 		}
 	}
 
@@ -312,11 +320,9 @@ public class LevelModeManager : MonoBehaviour
 				if (score != null)
 				{
 					GooglePlayerTemplate playerById = GooglePlayManager.Instance.GetPlayerById(score.PlayerId);
-					if (playerById != null)
-					{
-                        GooglePlayerTemplate gplt_ = playerById == null ? null : playerById;
-                        this.lRankItem[i].SetInfo(i + 1, score.LongScore.ToString(), gplt_ != null ? gplt_.name : "[Empty]", (gplt_ != null && gplt_.hasIconImage) ? gplt_.icon : this.defaulttexture.texture);
-					}
+					// A player whose profile is not known is shown as "[Empty]" with the default icon.
+                    GooglePlayerTemplate gplt_ = playerById == null ? null : playerById;
+                    this.lRankItem[i].SetInfo(i + 1, score.LongScore.ToString(), gplt_ != null ? gplt_.name : "[Empty]", (gplt_ != null && gplt_.hasIconImage) ? gplt_.icon : this.defaulttexture.texture);
 				}
 				else
 				{
@@ -467,7 +473,7 @@ public class LevelModeManager : MonoBehaviour
 		{
 			GooglePlayManager.Instance.ShowLeaderBoardById(this.lMode[this.curMode].mode.LEADERBOARD_ID);
 		}
-		else if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTING)
+		else if (GooglePlayConnection.State != GPConnectionState.STATE_CONNECTING)
 		{
 			GooglePlayConnection.ActionPlayerConnected += OnPlayerConnected;
 			GooglePlayConnection.Instance.Connect();

@@ -22,10 +22,9 @@ public class MyMinimapItem : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		SessionManager.main.minimap.OnRegistItem += OnRegist;
 		isStarted = true;
         // The first OnEnable ran before isStarted was set and returned early, so the first
-        // registration happens here.
+        // subscription and registration happen here.
         OnEnable();
 	}
 
@@ -34,6 +33,8 @@ public class MyMinimapItem : MonoBehaviour {
         {
             return;
         }
+		// OnDisable unsubscribes, so each enable subscribes again.
+		SessionManager.main.minimap.OnRegistItem += OnRegist;
 		if (SessionManager.main && !isRegisted) {
 			OnRegist();
 		}
@@ -117,12 +118,13 @@ public class MyMinimapItem : MonoBehaviour {
 	
 	public void DestroyMinmapItem() {
 		StopAllCoroutines();
+		// Cleared before the check, so a creation cancelled while pending can register again.
+		isRegisted = false;
 		if (!mItem)
         {
             return;
         }
 
-		isRegisted = false;
 		mItem.DestroyIt();
 		mItem = null;
 	}

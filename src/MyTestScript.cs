@@ -36,11 +36,12 @@ public class MyTestScript : MonoBehaviour
     public void TestIncLevelIndex()
     {
 
-        // Acts only when the current level is above the episode level count.
-        if (ProfileAssistant.main.currentUser.level <= LevelManager.main.EpisodeLevelCount())
+        // Acts only while a level is left to clear. Once a level is cleared, level is the index
+        // of the next one to play, so scores are written up to and including it.
+        if (ProfileAssistant.main.currentUser.level >= LevelManager.main.EpisodeLevelCount())
             return;
 
-        TestSetLevelScore(ProfileAssistant.main.currentUser.level);
+        TestSetLevelScore(ProfileAssistant.main.currentUser.level + 1);
     }
 
     public void TestAddGold(int addGold)

@@ -453,8 +453,8 @@ public class MyUIController : MonoBehaviour {
 			yield return new WaitForSeconds(lCamTrack[i].startDelay);
 			bool isWait = true;
 
-			// Steps without a target still wait their startDelay, but their action does not run
-			// and they are not counted.
+			// Steps without a target wait their startDelay, then run their action with no camera
+			// move; every step is counted, so a cancel runs only the actions not yet run.
 			if (lCamTrack[i].targetPos) {
 				camTarget.DOMove(lCamTrack[i].targetPos.position, lCamTrack[i].movingTime)
 					.SetEase(Ease.Linear)
@@ -472,6 +472,9 @@ public class MyUIController : MonoBehaviour {
 				curTrackInvokeIndex ++;
 
 				yield return new WaitForSeconds(lCamTrack[i].endDelay);
+			} else {
+				lCamTrack[i].action.Invoke();
+				curTrackInvokeIndex ++;
 			}
 		}
 

@@ -77,8 +77,9 @@ public class PlayerManager : MonoBehaviour
     {
         // The level is that of the first threshold above exp, and the percent is measured against
         // that threshold alone. With levelExp {100, 300} and exp 150, this gives level 2 at 50%.
-        // If exp reaches the last threshold, the percent stays 100 and playerLevel keeps its
-        // previous value.
+        // If exp reaches the last threshold, the level is the last one (levelExp.Length) at 100
+        // percent.
+        playerLevel = levelExp.Length;
         curLevelPercent = 100;
         for (int i = 0; i < levelExp.Length; i++)
         {
@@ -153,6 +154,10 @@ public class PlayerManager : MonoBehaviour
         LocalizationAssistant.OnChangeLanguage += OnChangeLocalization;
         //resultPlayerAbility
         CalcuateResultPlayerAbility();
+    }
+    void OnDestroy()
+    {
+        LocalizationAssistant.OnChangeLanguage -= OnChangeLocalization;
     }
     void OnChangeLocalization(SystemLanguage sl)
     {

@@ -176,7 +176,7 @@ public class RewardManager : MonoBehaviour {
                 ProfileAssistant.main.currentUser[itemID] += rewardcount;
                 ProfileAssistant.main.SaveOnDevice();
 
-                rewardItemLbl.text = LocalizationAssistant.main[MyGameAssistant.main.GetItemInfo(LevelManager.CurLevelInfo.rewardItemID).itemNameKey] + " " + rewardcount.ToString();
+                rewardItemLbl.text = LocalizationAssistant.main[MyGameAssistant.main.GetItemInfo(itemID).itemNameKey] + " " + rewardcount.ToString();
             
                 break;
         }
@@ -265,7 +265,7 @@ public class RewardManager : MonoBehaviour {
             var rc = MySpawnPool.main.GetRewardItem(windowRoot);
 
             rc.StartTween(10, rIcon, coinSpawnCenterPos.localPosition + new Vector3(((UnityEngine.Random.value > 0.5f ? 1f : -1f) * (UnityEngine.Random.Range(0f, coinRangeX))),
-                ((UnityEngine.Random.value > 0.5f ? 1f : -1f) * (UnityEngine.Random.Range(0f, coinRangeY)))), tPos, UnityEngine.Random.Range(0f, coinStartDelayRandom), UnityEngine.Random.Range(coinTweenTime * 0.5f, coinStartDelayRandom), Ease.InBack, () =>
+                ((UnityEngine.Random.value > 0.5f ? 1f : -1f) * (UnityEngine.Random.Range(0f, coinRangeY)))), tPos, UnityEngine.Random.Range(0f, coinStartDelayRandom), UnityEngine.Random.Range(coinTweenTime * 0.5f, coinTweenTime), Ease.InBack, () =>
                 {
                     waitCount--;
                     curCount += rc.rewardCount;
@@ -282,7 +282,7 @@ public class RewardManager : MonoBehaviour {
             var rc = MySpawnPool.main.GetRewardItem(windowRoot);
 
             rc.StartTween(1, rIcon, coinSpawnCenterPos.localPosition + new Vector3(((UnityEngine.Random.value > 0.5f ? 1f : -1f) * (UnityEngine.Random.Range(0f, coinRangeX))),
-                ((UnityEngine.Random.value > 0.5f ? 1f : -1f) * (UnityEngine.Random.Range(0f, coinRangeY)))), tPos, UnityEngine.Random.Range(0f, coinStartDelayRandom), UnityEngine.Random.Range(coinTweenTime * 0.5f, coinStartDelayRandom), Ease.InBack, () =>
+                ((UnityEngine.Random.value > 0.5f ? 1f : -1f) * (UnityEngine.Random.Range(0f, coinRangeY)))), tPos, UnityEngine.Random.Range(0f, coinStartDelayRandom), UnityEngine.Random.Range(coinTweenTime * 0.5f, coinTweenTime), Ease.InBack, () =>
                 {
                     waitCount--;
                     curCount += rc.rewardCount;

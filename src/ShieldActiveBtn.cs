@@ -16,6 +16,10 @@ public class ShieldActiveBtn : MonoBehaviour
         ItemCounter.refresh += Refresh;
         btn.onClick.AddListener(OnBtnClicked);
     }
+    void OnDestroy()
+    {
+        ItemCounter.refresh -= Refresh;
+    }
     void OnEnable()
     {
         Refresh();

@@ -17,6 +17,11 @@ public class TipManager : MonoBehaviour
         UIAssistant.onShowPage += OnShowPage;
     }
 
+    private void OnDestroy()
+    {
+        UIAssistant.onShowPage -= OnShowPage;
+    }
+
     private void OnShowPage(string p)
     {
         // Any page change drops the current tip without saving its key.

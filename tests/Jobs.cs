@@ -79,6 +79,8 @@ public class Jobs : Game
         Tap("Next");
         WaitFor(() => Session.isPlaySession);
         Assert.Equal(1, Session.curLevel);
+        Object.FindObjectOfType<MyTestScript>().TestIncLevelIndex();
+        Assert.Equal(2, Level);
     }
 
     [Fact]
@@ -452,6 +454,13 @@ public class Jobs : Game
         Play(1);
         Assert.Equal(1, Icons("MissionPosition"));
         Assert.Equal(2, Icons("Coin"));
+        var coin = Object.FindObjectsOfType<MyMinimapItem>().First(m => m.mIconType == MinimapIconType.Coin).gameObject;
+        coin.SetActive(false);
+        coin.SetActive(true);
+        coin.SetActive(false); // hidden again before its icon is made
+        coin.SetActive(true);
+        Wait(0.5f);
+        Assert.Equal(2, Icons("Coin"));
         Tap("Forward");
         WaitFor(() => Mission(MissionType.Coin) == 1);
         Assert.Equal(1, Icons("Coin"));
@@ -474,11 +483,17 @@ public class Jobs : Game
     {
         Launch();
         Cleared(6);
+        var tour = LevelManager.main.GetEpisodeLevelInfo(6).lCamtrack;
+        tour.Insert(0, new CamTrackingData { action = new UnityEngine.Events.UnityEvent() }); // a step with no target
+        tour[0].action.AddPersistentListener(Session.PlayerMove);
+        tour[1].action.AddPersistentListener(AchievementManager.main.CheckKillEnemy);
+        var kills = AchievementManager.main.killenemy[1];
         Play(7, false);
         WaitFor(() => MyUIController.main.isTracking);
         Assert.False(Session.startGame);
-        WaitFor(() => Shown("CancelTrack"));
+        WaitFor(() => kills.GetCurAchieveNumber() == 1 && Shown("CancelTrack"));
         Tap("CancelTrack");
+        Assert.Equal((-1, 1), (Session.movesCount, kills.GetCurAchieveNumber())); // each step's action ran once
         WaitFor(() => Session.startGame);
         Assert.False(MyUIController.main.isTracking);
         Assert.All(Object.FindObjectsOfType<RotateTrap>(), t => Assert.True((bool)GameWorld.Get(t, "isStarted"))); // the tour's switch ran
@@ -536,6 +551,11 @@ public class Jobs : Game
         Tap("Connect");
         Assert.NotEqual(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);
         Assert.Equal(0, Saved["GoogleAutoConnect"]);
+        int shown = GooglePlayManager.Instance.ShownLeaderBoards.Count;
+        LevelModeManager.main.OpenLeaderboadUI(); // connects first, then shows the board
+        Wait(0.5f);
+        Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);
+        Assert.Equal(shown + 1, GooglePlayManager.Instance.ShownLeaderBoards.Count);
     }
 
     [Fact]

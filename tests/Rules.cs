@@ -167,7 +167,7 @@ public class Rules : Game
         pm.playerExp = 99;
         Assert.Equal(1, pm.playerLevel);
         pm.playerExp = 4000;
-        Assert.Equal((1, 100f), (pm.playerLevel, pm.curLevelPercent)); // past the last threshold
+        Assert.Equal((10, 100f), (pm.playerLevel, pm.curLevelPercent)); // past the last threshold
         pm.playerExp = 3999;
         Assert.Equal(10, pm.playerLevel);
 

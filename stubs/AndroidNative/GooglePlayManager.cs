@@ -132,6 +132,12 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
         Later(() => ActionScoresListLoaded(new GooglePlayResult(ok, ok ? "Scores loaded" : "Not connected")));
     }
 
+    // The local board keeps every score, so the top scores load as the player-centred ones do.
+    public void LoadTopScores(string id, GPBoardTimeSpan span, GPCollectionType collection, int maxResults)
+    {
+        LoadPlayerCenteredScores(id, span, collection, maxResults);
+    }
+
     public GPLeaderBoard GetLeaderBoard(string id)
     {
         GPLeaderBoard b;
