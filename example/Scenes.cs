@@ -410,11 +410,11 @@ public static partial class GameWorld
         var time = Go("Time", hud).transform;
         time.gameObject.AddComponent<LimitationDisplay>().Set("limitationType", LimitationType.Time, "countLbl", Lbl(time, "timeLeft"), "bgImage", Img(time, "bg"));
         hud.gameObject.AddComponent<LevelLimitationActive>().Set("timeLimitationActive", new[] { time.gameObject }, "moveLimitationActive", new[] { moves.gameObject });
-        var targets2 = Go("Missions", hud).AddComponent<TargetPanelTweener>();
+        var missionPanel = Go("Missions", hud).AddComponent<TargetPanelTweener>();
         foreach (MissionType m in Enum.GetValues(typeof(MissionType)))
         {
             if (m == MissionType.None) continue;
-            var md = Go("Mission" + m, targets2.transform).transform;
+            var md = Go("Mission" + m, missionPanel.transform).transform;
             var shown = Go("shown", md);
             md.gameObject.AddComponent<TargetMissionDisplay>().Set("targetMission", m, "lbl", Lbl(shown.transform, m.ToString()), "mGo", shown);
             uiPool.missionTargetTrans[m] = md;

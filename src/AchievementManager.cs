@@ -72,24 +72,24 @@ public class AchievementManager : MonoBehaviour
     /// </summary>
     void SetInital(AAchieveInfo[] aInfogroup)
     {
-        bool crnt = true;
+        bool searching = true;
         for (int i = 0; i < aInfogroup.Length; i++)
         {
             aInfogroup[i].Inital(aInfogroup, i);
 
-            if (crnt)
+            if (searching)
             {
                 if (!aInfogroup[i].GetAchieveComplete())
                 {
                     aInfogroup[i].SetAchieveInfoUI();
-                    crnt = false;
+                    searching = false;
                 }
                 else
                 {
                     if (!aInfogroup[i].GetRewardComplete())
                     {
                         aInfogroup[i].SetAchieveInfoUI();
-                        crnt = false;
+                        searching = false;
                         // Only one pending reward is kept. A later series with an unclaimed entry
                         // replaces the one recorded here.
                         waitRewardAchieve = aInfogroup[i];
@@ -97,10 +97,10 @@ public class AchievementManager : MonoBehaviour
                 }
             }
         }
-        if (crnt)
+        if (searching)
         {
             aInfogroup[aInfogroup.Length - 1].SetAchieveInfoUI();
-            crnt = false;
+            searching = false;
         }
     }
     public void Inital()
@@ -202,19 +202,19 @@ public class AchievementManager : MonoBehaviour
     {
         // Episode levels never count toward a score series. Any type without a case below falls
         // back to the A-mode series.
-        DefaultAchievement[] darr = AModeCumulative_score;
+        DefaultAchievement[] series = AModeCumulative_score;
         switch (ltyp)
         {
             case LevelType.Episode : return;
-            case LevelType.A: darr = AModeCumulative_score; break;
-            case LevelType.B: darr = BModeCumulative_score; break;
-            case LevelType.C: darr = CModeCumulative_score; break;
-            case LevelType.D: darr = DModeCumulative_score; break;
+            case LevelType.A: series = AModeCumulative_score; break;
+            case LevelType.B: series = BModeCumulative_score; break;
+            case LevelType.C: series = CModeCumulative_score; break;
+            case LevelType.D: series = DModeCumulative_score; break;
         }
-        if (darr[(darr.Length - 1)].GetAchieveComplete()) return;
-        int curCount = darr[(darr.Length - 1)].GetCurAchieveNumber();
+        if (series[(series.Length - 1)].GetAchieveComplete()) return;
+        int curCount = series[(series.Length - 1)].GetCurAchieveNumber();
         // Scores add up across runs. For example, a stored 1200 plus a score of 300 gives 1500.
-        SetAchivement(darr, curCount + score);
+        SetAchivement(series, curCount + score);
     }
 
     [SerializeField] Transform rewardItemPrefab;
@@ -236,17 +236,17 @@ public class AchievementManager : MonoBehaviour
     {
         // Page changes are blocked until the diamonds are credited.
         UIAssistant.ProtectChangePage = true;
-        Transform sr = Instantiate(rewardItemPrefab);
-        sr.SetParent(MyUIItemPoolManager.main.mTrans);
-        sr.position = uiItem.position;
-        sr.localScale = Vector3.one;
-        sr.rotation = Quaternion.identity;
+        Transform rewardItem = Instantiate(rewardItemPrefab);
+        rewardItem.SetParent(MyUIItemPoolManager.main.mTrans);
+        rewardItem.position = uiItem.position;
+        rewardItem.localScale = Vector3.one;
+        rewardItem.rotation = Quaternion.identity;
 
         rewardDiamondNum = diamondNum;
-        AchievementRewardItem ai = sr.GetComponent<AchievementRewardItem>();
+        AchievementRewardItem ai = rewardItem.GetComponent<AchievementRewardItem>();
         ai.SetInfo(diamondNum.ToString(), MyGameAssistant.main.GetItemSprite("Diamond"));
          bool isWait = true;
-        sr.DOMove(diamondSlot.position, 2f).OnComplete(()=> {
+        rewardItem.DOMove(diamondSlot.position, 2f).OnComplete(()=> {
             isWait = false;
         });
         // This waits for the 2-second move to finish, so the balance and the save change only
@@ -255,7 +255,7 @@ public class AchievementManager : MonoBehaviour
         {
             yield return 0;
         }
-        Destroy(sr.gameObject);
+        Destroy(rewardItem.gameObject);
 
 
         isRewardProcess = false;
@@ -266,31 +266,31 @@ public class AchievementManager : MonoBehaviour
     }
     void SetInfoUI(AAchieveInfo[] aInfogroup)
     {
-        bool crnt = true;
+        bool searching = true;
         for (int i = 0; i < aInfogroup.Length; i++)
         {
-            if (crnt)
+            if (searching)
             {
                 if (!aInfogroup[i].GetAchieveComplete())
                 {
                     aInfogroup[i].SetAchieveInfoUI();
-                    crnt = false;
+                    searching = false;
                 }
                 else
                 {
                     if (!aInfogroup[i].GetRewardComplete())
                     {
                         aInfogroup[i].SetAchieveInfoUI();
-                        crnt = false;
+                        searching = false;
                         waitRewardAchieve = aInfogroup[i];
                     }
                 }
             }
         }
-        if (crnt)
+        if (searching)
         {
             aInfogroup[aInfogroup.Length - 1].SetAchieveInfoUI();
-            crnt = false;
+            searching = false;
         }
     }
 }

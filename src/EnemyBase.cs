@@ -74,10 +74,10 @@ public class EnemyBase : MonoBehaviour, IEnemyAttackRange, RegisteHintAction, IA
 		float distance = dv.magnitude;
 		// dv points from the target to pos, so a dot product near -1 means the facing direction
 		// points at the target.
-		float angle = Vector3.Dot(isCurPos ? mTrans.forward : (pos - mTrans.position), dv * (1/distance));
+		float dot = Vector3.Dot(isCurPos ? mTrans.forward : (pos - mTrans.position), dv * (1/distance));
 		// Passes when the dot product lies within attackAngle of -1, e.g. 0.25 allows -1.25 to
 		// -0.75; the lower bound never fails for unit vectors.
-		bool b = ((-1 + attackAngle >= angle) && (angle >= -1 - attackAngle));
+		bool b = ((-1 + attackAngle >= dot) && (dot >= -1 - attackAngle));
 		return b;
 	}
 

@@ -125,18 +125,18 @@ public class InfinityMode : MonoBehaviour {
         // Listeners are cleared first so the button never holds more than one RewardBtnClick.
         rewardBtn.onClick.RemoveAllListeners();
         rewardBtn.interactable = false;
-        bool hide = false;
+        bool offered = false;
         for (int i = 0; i < lRewardInfo.Count; i++) {
             // Claimed flags are keyed by mode name plus list index. For index 2 of a mode named X
             // the key is "X2_IsRewarded". Reordering lRewardInfo therefore changes which goals
             // count as claimed.
-            bool isrpd = ProfileAssistant.main.currentUser[ltype.ToString() + i + "_IsRewarded"] == 1;
-            lRewardInfo[i].rewaredMark.SetActive(isrpd);
+            bool isRewarded = ProfileAssistant.main.currentUser[ltype.ToString() + i + "_IsRewarded"] == 1;
+            lRewardInfo[i].rewaredMark.SetActive(isRewarded);
             // Only the first unclaimed goal within highScore is offered. With goals 100, 500 and
             // 1000 and a best of 600, index 0 comes first and then index 1 after it is claimed.
-            if (!isrpd && !hide && lRewardInfo[i].score <= highScore) {
+            if (!isRewarded && !offered && lRewardInfo[i].score <= highScore) {
                 rewardBtn.interactable = true;
-                hide = true;
+                offered = true;
                 rewardBtn.onClick.AddListener(RewardBtnClick);
                 rewardItemIndex = i;
             }
@@ -152,9 +152,9 @@ public class InfinityMode : MonoBehaviour {
         ProfileAssistant.main.currentUser[ltype.ToString() + rewardItemIndex + "_IsRewarded"] = 1;
         ProfileAssistant.main.SaveOnDevice();
         AudioAssistant.Shot("Coindrop");        
-        Vector3 trgpos =  LevelModeManager.main.GetRewardItemTargetPos(lRewardInfo[rewardItemIndex].rewardID);
+        Vector3 targetPos =  LevelModeManager.main.GetRewardItemTargetPos(lRewardInfo[rewardItemIndex].rewardID);
         RewardCoinTween rct = MySpawnPool.main.GetRewardItem(transform);
-        rct.StartTween2(10, s, ( lRewardInfo[rewardItemIndex].rewardItemImage).transform.position, trgpos, 0.5f, 1.5f, Ease.InBack,
+        rct.StartTween2(10, s, ( lRewardInfo[rewardItemIndex].rewardItemImage).transform.position, targetPos, 0.5f, 1.5f, Ease.InBack,
             () => {
                 ItemCounter.RefreshAll();
                 UIAssistant.ProtectChangePage = false;

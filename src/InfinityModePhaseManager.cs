@@ -78,15 +78,15 @@ public class InfinityModePhaseManager : MonoBehaviour
     /// </summary>
     private int GetPhaseItemNum(int pIndex)
     {
-        int num = 0;
+        int itemNum = 0;
         pIndex = Mathf.Min (pIndex, lPhaseItemGroup.Count - 1);
         for (int i = 0; i <= pIndex; i++)
         {
             if (lPhaseItemGroup.ContainsKey(i))           
-                num += lPhaseItemGroup [i].lPhaseItems.Count;
+                itemNum += lPhaseItemGroup [i].lPhaseItems.Count;
         }
 
-        return num;
+        return itemNum;
     }
 
     /// <summary>
@@ -233,14 +233,14 @@ public class InfinityModePhaseManager : MonoBehaviour
         var c = WELROZOPlayerController.main;
         AudioAssistant.Shot ("Shield");
 
-        var te = MySpawnPool.main.GetMyItem (MyPoolItem.PortalIn, c.mTrans.position + Vector3.up * 2f);
+        var portal = MySpawnPool.main.GetMyItem (MyPoolItem.PortalIn, c.mTrans.position + Vector3.up * 2f);
         // The player is detached from its ground before reparenting so it stops following that
         // ground.
         c.SetParentGroundNull ();      
         bool isWait = true;
-        c.mTrans.SetParent (te);
+        c.mTrans.SetParent (portal);
         c.SetVisible (false);
-        te.DOMove (startGround.mTrans.position + Vector3.up * 3, 3f).OnComplete (() => 
+        portal.DOMove (startGround.mTrans.position + Vector3.up * 3, 3f).OnComplete (() => 
                     {
                         isWait = false;
                     });
@@ -254,7 +254,7 @@ public class InfinityModePhaseManager : MonoBehaviour
         c.SetVisible (true);
         c.mTrans.SetParent (startGround.mTrans);
         c.ChangePosition (startGround);     
-        te.gameObject.SetActive (false);
+        portal.gameObject.SetActive (false);
     }
 
     /// <summary>

@@ -100,11 +100,11 @@ public class LevelInfo : MonoBehaviour {
     /// </summary>
     public float GetMissionCount(MissionType m)
     {
-        float num = -1;
+        float count = -1;
         if (lMissions.ContainsKey (m)) {
-            num = lMissions [m];       
+            count = lMissions [m];       
         }
-        return num;
+        return count;
     }
 
     [Inspect]

@@ -252,11 +252,11 @@ public class LevelModeManager : MonoBehaviour
 	private IEnumerator ISubmitting()
 	{
 		this.isSubmitting = true;
-		using (Dictionary<LevelType, ModeRankingInfo>.Enumerator kp = this.lMode.GetEnumerator())
+		using (Dictionary<LevelType, ModeRankingInfo>.Enumerator enumerator = this.lMode.GetEnumerator())
 		{
-			while (kp.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				KeyValuePair<LevelType, ModeRankingInfo> keyValuePair = kp.Current;
+				KeyValuePair<LevelType, ModeRankingInfo> keyValuePair = enumerator.Current;
 				GooglePlayManager.Instance.SubmitScoreById(keyValuePair.Value.mode.LEADERBOARD_ID, (long)keyValuePair.Value.mode.highScore, string.Empty);
 				// Sends one mode per frame. isSubmitting stays true until every mode has been
 				// sent, so repeat presses are ignored meanwhile.

@@ -113,18 +113,18 @@ using DG.Tweening;
             if (MyKeyHolder.GetDeActiveKeyHolder <=0)
                 return;
             
-            var allMove = lMovableKey.Where(x => x.isOnKeyHolder == false).ToList();
-            var keys = MyKeyHolder.lMyKeyHolder.Where(x => x.isActivate == false && x.gc.occupied == false).ToList();
+            var freeKeys = lMovableKey.Where(x => x.isOnKeyHolder == false).ToList();
+            var emptyHolders = MyKeyHolder.lMyKeyHolder.Where(x => x.isActivate == false && x.gc.occupied == false).ToList();
             // Runs only when there are at least as many free keys as empty holders, so every empty
             // holder gets a key.
-            if (allMove.Count < keys.Count)
+            if (freeKeys.Count < emptyHolders.Count)
                 return;
     
             // Keys and holders are paired by list order, and onFinish runs once per moved key, so
-            // it runs keys.Count times.
-            for (int i = 0; i < keys.Count; i++)
+            // it runs emptyHolders.Count times.
+            for (int i = 0; i < emptyHolders.Count; i++)
             {
-                allMove[i].UseKeyHint(onFinish, keys[i].gc);
+                freeKeys[i].UseKeyHint(onFinish, emptyHolders[i].gc);
             }
         }
     

@@ -67,17 +67,17 @@ public class MyKeyHolder : MonoBehaviour {
 		Transform mTrans= transform;
 
 		// These child objects are moved to the ExceptMapCam layer.
-		int layer2= LayerMask.NameToLayer("ExceptMapCam");
+		int exceptMapCamLayer= LayerMask.NameToLayer("ExceptMapCam");
 
 		Transform t;
 
 		t= mTrans.Find("OBJ_Trigger_A_01");
 		if (t)
-			t.gameObject.layer= layer2;
+			t.gameObject.layer= exceptMapCamLayer;
 
 		t= mTrans.Find("SI_WineGlassIcon");
 		if (t)
-			t.gameObject.layer= layer2;
+			t.gameObject.layer= exceptMapCamLayer;
     }
     
 	void OnDestroy()

@@ -76,9 +76,9 @@ public class MyMinimapItem : MonoBehaviour {
 		} else if (mIconType == MinimapIconType.MovableKey || mIconType == MinimapIconType.KeyHolder) {
 			canRegist = true;
 		} else {
-            List<MinimapIconType> indexList = PlayerManager.SelectedCharacterInfo.minimapAbilitys;
-            for (int i = 0; i < indexList.Count; i++) {
-                if (indexList[i] == mIconType) {
+            List<MinimapIconType> minimapAbilitys = PlayerManager.SelectedCharacterInfo.minimapAbilitys;
+            for (int i = 0; i < minimapAbilitys.Count; i++) {
+                if (minimapAbilitys[i] == mIconType) {
                     canRegist = true;
                     break;
                 }

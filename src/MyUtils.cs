@@ -121,16 +121,16 @@ public static class MyUtils
 
 
     /// <summary>
-    /// Finishes only once Action has stayed true on consecutive frames for more than delay seconds.
+    /// Finishes only once condition has stayed true on consecutive frames for more than delay seconds.
     /// Any false result restarts the count.
     /// </summary>
-    public static IEnumerator WaitFor(System.Func<bool> Action, float delay)
+    public static IEnumerator WaitFor(System.Func<bool> condition, float delay)
     {
         float time = 0;
 
         while (time <= delay)
         {
-            if (Action.Invoke())
+            if (condition.Invoke())
             {
                 time = time + Time.deltaTime;
             }

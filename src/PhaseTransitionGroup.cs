@@ -77,11 +77,11 @@ public class PhaseTransitionGroup : MonoBehaviour
     {
         lPhaseItems = new List<PhaseTransition> ();
         foreach (Transform item in transform) {
-            PhaseTransition item2 = item.GetComponent<PhaseTransition> ();
-            if (!item2)
-                item2 = item.gameObject.AddComponent<PhaseTransition> ();
-            item2.SetItem ();
-            lPhaseItems.Add(item2);
+            PhaseTransition phaseItem = item.GetComponent<PhaseTransition> ();
+            if (!phaseItem)
+                phaseItem = item.gameObject.AddComponent<PhaseTransition> ();
+            phaseItem.SetItem ();
+            lPhaseItems.Add(phaseItem);
             LevelTiles lTiles = item.GetComponent<LevelTiles> ();
             if (lTiles) {
                 // The tiles' own entry tween is turned off so it does not compete with the phase
@@ -90,11 +90,11 @@ public class PhaseTransitionGroup : MonoBehaviour
             }
         }
         for (int i = 0; i < lPhaseItems.Count; i++) {
-            ScoreStarItem sTiles = lPhaseItems[i].GetComponent<ScoreStarItem> ();
-            if (sTiles) {
+            ScoreStarItem scoreItem = lPhaseItems[i].GetComponent<ScoreStarItem> ();
+            if (scoreItem) {
                 // Points each score item at its piece, which gives the item the manager it reports
                 // collection to.
-                sTiles.pTrans = lPhaseItems [i];
+                scoreItem.pTrans = lPhaseItems [i];
             }        
         }
     }

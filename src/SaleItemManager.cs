@@ -73,9 +73,9 @@ public class SaleItemManager : MonoBehaviour
             // Range with int arguments excludes its maximum, so offers last 24, 30, 36 or 42
             // hours.
             int tDurationHour = 6 * UnityEngine.Random.Range(4, 8);
-            var tOnSaleDurationTime = DateTime.Now.AddHours(tDurationHour);
-            onSaleItemExpiredTime.Add(newAddedItem.itemIndex, tOnSaleDurationTime);
-            newAddedItem.SetOnSale(tOnSaleDurationTime);
+            var tOnSaleExpiredTime = DateTime.Now.AddHours(tDurationHour);
+            onSaleItemExpiredTime.Add(newAddedItem.itemIndex, tOnSaleExpiredTime);
+            newAddedItem.SetOnSale(tOnSaleExpiredTime);
             StartCoroutine(IShowAddedItem());
             // The default of 2880 minutes schedules the next add two days later.
             newSaleAddTime = DateTime.Now.AddMinutes(AddSaleItemTimeMinute);

@@ -224,8 +224,8 @@ public class SessionManager : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        bool isWait1 = true;
-        StartCoroutine(TargetPanelTweener.main.IStartTween(false, () => { isWait1 = false; }));
+        bool isWaitPanel = true;
+        StartCoroutine(TargetPanelTweener.main.IStartTween(false, () => { isWaitPanel = false; }));
 
         AudioAssistant.Shot("Win");
 
@@ -234,7 +234,7 @@ public class SessionManager : MonoBehaviour
         levelCompleteTextFx.AnimationManager.PlayAnimation(() => { isWait = false; });
 
         // Waits for both callbacks, from the target panel tween and from the text animation.
-        while (isWait || isWait1)
+        while (isWait || isWaitPanel)
             yield return 0;
 
         //Player the Effect
@@ -449,24 +449,24 @@ public class SessionManager : MonoBehaviour
         // Tiles must finish their entry tween before the intro runs.
         yield return StartCoroutine(MyUtils.WaitFor(WELROZO.LevelTiles.GetReady, 0.2f));
 
-        bool isWait1 = true;
+        bool isWaitIntro = true;
 
         // Normal levels show the target panel. Other modes run the infinity phase intro. Both
-        // signal through isWait1.
+        // signal through isWaitIntro.
         if (LevelManager.main.curLevelType == LevelType.Episode)
         {
-            StartCoroutine(TargetPanelTweener.main.IStartTween(true, () => { isWait1 = false; }));
+            StartCoroutine(TargetPanelTweener.main.IStartTween(true, () => { isWaitIntro = false; }));
         }
         else
         {
-            StartCoroutine(InfinityModePhaseManager.main.IFirstStart(() => { isWait1 = false; }));
+            StartCoroutine(InfinityModePhaseManager.main.IFirstStart(() => { isWaitIntro = false; }));
         }
 
         bool isWait = true;
 
         MyUIController.main.SetInitalFieldofviewTween(() => { isWait = false; });
 
-        while (isWait || isWait1)
+        while (isWait || isWaitIntro)
             yield return 0;
 
         //Player the Effect
@@ -605,7 +605,7 @@ public class SessionManager : MonoBehaviour
     /// </summary>
     private IEnumerator TimeLimitation()
     {
-        bool isWarning = false;
+        bool isTimeWarning = false;
 
         while (timeLeft > 0 && !targetRoutineIsOver)
         {
@@ -624,15 +624,15 @@ public class SessionManager : MonoBehaviour
             if (timeLeft <= warningTime)
             {
                 AudioAssistant.Shot("Bow");
-                if (!isWarning)
+                if (!isTimeWarning)
                 {
-                    isWarning = true;
+                    isTimeWarning = true;
                     LimitationDisplay.StartWarningLimitation();
                 }
             }
-            else if (isWarning)
+            else if (isTimeWarning)
             {
-                isWarning = false;
+                isTimeWarning = false;
                 LimitationDisplay.ResetLimitationBGColor();
             }
 

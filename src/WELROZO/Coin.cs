@@ -22,9 +22,9 @@ namespace WELROZO{
 				// Deactivated at once, so it cannot trigger a second collection.
 				gameObject.SetActive (false);
 
-				var itpi = MyUIItemPoolManager.main.SpawnObject (MyUIItemType.HudText);
+				var itemHud = MyUIItemPoolManager.main.SpawnObject (MyUIItemType.HudText);
 
-				itpi.GetComponent<MyHudTextBase> ().SetInfo (mTrans, Vector3.zero
+				itemHud.GetComponent<MyHudTextBase> ().SetInfo (mTrans, Vector3.zero
 					, MyGameAssistant.main.GetMissionSprite (MissionType.Coin)
 					, itemCount.ToString(), 0.1f
 					, MissionType.Coin

@@ -76,9 +76,9 @@ namespace WELROZO {
 		}
 
 		void MakeGage() {
-			ItsPoolItem go = MyUIItemPoolManager.main.SpawnObject(MyUIItemType.HpBar);
-			if (go is FollowUIGage) {
-				fui = (FollowUIGage)go;
+			ItsPoolItem poolItem = MyUIItemPoolManager.main.SpawnObject(MyUIItemType.HpBar);
+			if (poolItem is FollowUIGage) {
+				fui = (FollowUIGage)poolItem;
 				fui.SetInital(uiFollowTarget, _gageOffset,hitPoint,hitPoint);
 			}
 		}
@@ -125,8 +125,8 @@ namespace WELROZO {
 					MissionType mType = MissionType.None;
 					UITransformType cType = UITransformType.None;
 					
-					ItsPoolItem go = MyUIItemPoolManager.main.SpawnObject(MyUIItemType.HudText);
-					if (go is MyHudTextBase) {
+					ItsPoolItem poolItem = MyUIItemPoolManager.main.SpawnObject(MyUIItemType.HudText);
+					if (poolItem is MyHudTextBase) {
 						Sprite sp = null;
 
 						switch (tItem) {
@@ -156,7 +156,7 @@ namespace WELROZO {
 								break;
 						}
 
-						MyHudTextBase hText = (MyHudTextBase)go;
+						MyHudTextBase hText = (MyHudTextBase)poolItem;
 						hText.SetInfo(mTrans, Vector3.zero, sp, _itemNum.ToString(), 0.1f, mType, cType, OnHudTweenFinish);
 					}
 

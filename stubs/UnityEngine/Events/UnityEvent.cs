@@ -60,16 +60,16 @@ namespace UnityEngine.Events
         static MethodInfo FindMethod(Type t, string name, int argc)
         {
             const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            MethodInfo none = null;
+            MethodInfo parameterless = null;
             for (; t != null; t = t.BaseType)
                 foreach (var m in t.GetMethods(f | BindingFlags.DeclaredOnly))
                 {
                     if (m.Name != name) continue;
                     int n = m.GetParameters().Length;
                     if (n == argc) return m;
-                    if (n == 0) none = none ?? m;
+                    if (n == 0) parameterless = parameterless ?? m;
                 }
-            return none;
+            return parameterless;
         }
     }
 
