@@ -167,8 +167,7 @@ public class CharacterStoreItem : MonoBehaviour, IAPINfo
         // Only an exact value of 1 counts as unlocked.
         isOpenedCharacter = ProfileAssistant.main.currentUser[characterId] == 1;
 
-        var _title = LocalizationAssistant.main[mi.localization_Name];
-        title.text = _title;
+        title.text = LocalizationAssistant.main[mi.localization_Name];
 
         purchaseButton.gameObject.SetActive(!isOpenedCharacter);
         selectedMark.SetActive(PlayerManager.main.selectedCharacterIndex == characterId);

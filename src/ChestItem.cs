@@ -158,7 +158,7 @@ public class ChestItem : WELROZO.LevelTiles, WELROZO.ISmashable{
 
 		yield return new WaitForSeconds (0.3f);
 
-		GameObject g = Instantiate(summonCharacter, mTrans.position, Quaternion.identity) as GameObject;
+		GameObject g = Instantiate(summonCharacter, mTrans.position, Quaternion.identity);
 		EnemyBase eb = g.GetComponent<EnemyBase> ();
 		eb.SetCharacterActive (true, isInvincibilitySummonCharacter);	
 
@@ -218,7 +218,7 @@ public class ChestItem : WELROZO.LevelTiles, WELROZO.ISmashable{
 				, OnHudTweenFinish);
 		}
 
-		var g = MySpawnPool.main.GetMyItem (MyPoolItem.ChestOpenEffect, effectSpawnPos.position);
+		MySpawnPool.main.GetMyItem (MyPoolItem.ChestOpenEffect, effectSpawnPos.position);
 	}
 
 	/// <summary>

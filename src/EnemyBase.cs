@@ -34,7 +34,7 @@ public class EnemyBase : MonoBehaviour, IEnemyAttackRange, RegisteHintAction, IA
 	protected virtual void Awake(){
 		mTrans = transform;
 		mGo = gameObject;
-		characterController = GetComponent<TVNTAIController>() as TVNTAIController;
+		characterController = GetComponent<TVNTAIController>();
 
 		// Attack range in world units, e.g. 2 tiles at a tile size of 1.5 gives 3.
 		attackRange = attackTileRange * PatternSettings.tiledSize;
@@ -65,8 +65,7 @@ public class EnemyBase : MonoBehaviour, IEnemyAttackRange, RegisteHintAction, IA
 	}
 
 	public bool CanAttackRange(float distance){
-		bool b = distance <= attackRange;
-		return b;
+		return distance <= attackRange;
 	}
 
 	public bool CanAttackAngle(Vector3 pos, bool isCurPos){
@@ -77,14 +76,12 @@ public class EnemyBase : MonoBehaviour, IEnemyAttackRange, RegisteHintAction, IA
 		float dot = Vector3.Dot(isCurPos ? mTrans.forward : (pos - mTrans.position), dv * (1/distance));
 		// Passes when the dot product lies within attackAngle of -1, e.g. 0.25 allows -1.25 to
 		// -0.75; the lower bound never fails for unit vectors.
-		bool b = ((-1 + attackAngle >= dot) && (dot >= -1 - attackAngle));
-		return b;
+		return ((-1 + attackAngle >= dot) && (dot >= -1 - attackAngle));
 	}
 
 	public bool CanAttackPos(Vector3 pos, bool isCurPos){
 		float distance = (pos - characterController.target.position).magnitude;
-		bool b = CanAttackRange(distance) && CanAttackAngle(pos, isCurPos);
-		return b;
+		return CanAttackRange(distance) && CanAttackAngle(pos, isCurPos);
 	}
 
 	/// <summary>

@@ -66,9 +66,7 @@ public class HiddenShooter : MonoBehaviour {
 		}		
 		
 		MySpawnPool.main.GetMyItem (MyPoolItem.ArrowFireEffect, barrel.position);
-		Transform pooledObject = null;
-
-		pooledObject = WELROZOObjectPool.instance.SpawnObject (bullet);
+		Transform pooledObject = WELROZOObjectPool.instance.SpawnObject (bullet);
 		pooledObject.position = barrel.position;
 		// Keeps only the barrel's yaw, so the arrow always flies level.
 		pooledObject.rotation = Quaternion.Euler (new Vector3 (0f, barrel.eulerAngles.y, 0f));

@@ -152,14 +152,14 @@ public class LevelModeManager : MonoBehaviour
 		// ranked players without a photo.
 		this.defaulttexture = this.avatar.sprite;
 		SA_StatusBar.text = "Custom Leader-board example scene loaded";
-		this.openLeaderboardUiBtn.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OpenLeaderboadUI));
+		this.openLeaderboardUiBtn.onClick.AddListener(this.OpenLeaderboadUI);
 		GooglePlayConnection.ActionPlayerDisconnected += OnPlayerDisconnected;
 		GooglePlayConnection.ActionConnectionResultReceived += OnConnectionResult;
 		GooglePlayConnection.ActionConnectionStateChanged += ActionConnectionStateChanged;
 		GooglePlayManager.ActionScoresListLoaded += ActionScoreRequestReceived;
 		GooglePlayManager.ActionScoreSubmited += OnScoreSbumitted;
-		this.SubmitScoreButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.SubmitBtn));
-		this.connectButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.ConncetButtonPress));
+		this.SubmitScoreButton.onClick.AddListener(this.SubmitBtn);
+		this.connectButton.onClick.AddListener(this.ConncetButtonPress);
 		this.GlobalButton.onValueChanged.AddListener(delegate(bool b)
 		{
 			AudioAssistant.Shot("UIButton");
@@ -257,7 +257,7 @@ public class LevelModeManager : MonoBehaviour
 			while (enumerator.MoveNext())
 			{
 				KeyValuePair<LevelType, ModeRankingInfo> keyValuePair = enumerator.Current;
-				GooglePlayManager.Instance.SubmitScoreById(keyValuePair.Value.mode.LEADERBOARD_ID, (long)keyValuePair.Value.mode.highScore, string.Empty);
+				GooglePlayManager.Instance.SubmitScoreById(keyValuePair.Value.mode.LEADERBOARD_ID, keyValuePair.Value.mode.highScore, string.Empty);
 				// Sends one mode per frame. isSubmitting stays true until every mode has been
 				// sent, so repeat presses are ignored meanwhile.
 				yield return 0;
@@ -321,8 +321,7 @@ public class LevelModeManager : MonoBehaviour
 				{
 					GooglePlayerTemplate playerById = GooglePlayManager.Instance.GetPlayerById(score.PlayerId);
 					// A player whose profile is not known is shown as "[Empty]" with the default icon.
-                    GooglePlayerTemplate gplt_ = playerById == null ? null : playerById;
-                    this.lRankItem[i].SetInfo(i + 1, score.LongScore.ToString(), gplt_ != null ? gplt_.name : "[Empty]", (gplt_ != null && gplt_.hasIconImage) ? gplt_.icon : this.defaulttexture.texture);
+                    this.lRankItem[i].SetInfo(i + 1, score.LongScore.ToString(), playerById != null ? playerById.name : "[Empty]", (playerById != null && playerById.hasIconImage) ? playerById.icon : this.defaulttexture.texture);
 				}
 				else
 				{
@@ -373,8 +372,7 @@ public class LevelModeManager : MonoBehaviour
 	{
 		// This only highlights the toggles and redraws from boards already loaded; it requests no
 		// new scores.
-		GPBoardTimeSpan gPBoardTimeSpan = LevelModeManager.displayTime;
-		switch (gPBoardTimeSpan)
+		switch (LevelModeManager.displayTime)
 		{
 		case GPBoardTimeSpan.ALL_TIME:
 			this.AllTimeButton.Select();
@@ -460,7 +458,7 @@ public class LevelModeManager : MonoBehaviour
 		// The sprite is built from the first icon only. Later loads reuse it.
 		if (this.logo == null)
 		{
-			this.logo = Sprite.Create(icon, new Rect(0f, 0f, (float)icon.width, (float)icon.height), new Vector2(0.5f, 0.5f));
+			this.logo = Sprite.Create(icon, new Rect(0f, 0f, icon.width, icon.height), new Vector2(0.5f, 0.5f));
 		}
 		this.avatar.sprite = this.logo;
 		this.playerLabel.text = GooglePlayManager.Instance.player.name;

@@ -161,7 +161,7 @@ public class MyItemInfo
 
     private GameObject GetNewItem()
     {
-        GameObject go = MySpawnPool.Instantiate(prefab) as GameObject;
+        GameObject go = MySpawnPool.Instantiate(prefab);
         spawnedItem.Add(go);
         return go;
     }

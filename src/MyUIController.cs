@@ -150,8 +150,7 @@ public class MyUIController : MonoBehaviour {
 	private void Zoom(float z) {
 		// The change is scaled by unscaled frame time and clamped to camSizeMin..camSizeMax, which
 		// bound the field of view.
-		var v = Mathf.Clamp(mapCamera.fieldOfView + z * Time.unscaledDeltaTime, camSizeMin, camSizeMax);
-		mapCamera.fieldOfView = v;
+		mapCamera.fieldOfView = Mathf.Clamp(mapCamera.fieldOfView + z * Time.unscaledDeltaTime, camSizeMin, camSizeMax);
 
 		camFilter.localScale = camFilterOriginalScale * originalSize * mapCamera.fieldOfView;
 	}
@@ -254,7 +253,7 @@ public class MyUIController : MonoBehaviour {
 		foreach (var touch in Input.touches) {
 			touches.Add(touch.fingerId, touch.position);
 		}
-		look /= (float)Input.touchCount;
+		look /= Input.touchCount;
 
 
 		// While the first finger is held still, the last inertia is kept.
@@ -369,15 +368,13 @@ public class MyUIController : MonoBehaviour {
 	/// </summary>
 	private void ChangeCamRotate(int cIndex = -1) {
 
-		int index = 0;
 		if (cIndex == -1) return;
 
-		index = cIndex;
 		isTopView = false;
 		changeViewModeBtnBG.color = Color.white;
 
 
-		curCamDataIndex = index;
+		curCamDataIndex = cIndex;
 		cameraDataManager.topDownData = cameraData[curCamDataIndex];
 		cameraDataManager.topDownData.pos.newDistance = defaultCamDistant;
 		camControl.SetCameraType(desiredCamType);

@@ -22,9 +22,7 @@ public static class MyUtils
     /// </summary>
     public static T FindComponentInChildRecursively<T>(this Transform target) where T : Component
     {
-        Transform tr = target;
-
-        foreach (Transform t in tr)
+        foreach (Transform t in target)
         {
             if (t.GetComponent<T>())
             {
@@ -46,9 +44,7 @@ public static class MyUtils
     /// </summary>
     public static void FindComponentInChildAllRecursively<T>(this Transform target, ref List<T> retVal) where T : Component
     {
-        Transform tr = target;
-
-        foreach (Transform t in tr)
+        foreach (Transform t in target)
         {
             if (t.GetComponent<T>())
             {

@@ -200,10 +200,8 @@ public class PlayerManager : MonoBehaviour
 
     int ConverIndex(ItemID id)
     {
-        int result = 0;
         // First throws if the id has no index, so callers check the id first.
-        result = dIndexID.First(x => x.Value == id).Key;
-        return result;
+        return dIndexID.First(x => x.Value == id).Key;
     }
     ItemID ConverIndex(int index)
     {

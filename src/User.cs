@@ -11,8 +11,6 @@ public abstract class User
     public override string ToString()
     {
         // Reports only the number of score entries.
-        string a = string.Empty;
-        a += "Score count: " + score.Count + ", ";
-        return a;
+        return "Score count: " + score.Count + ", ";
     }
 }

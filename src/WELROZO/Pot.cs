@@ -226,7 +226,7 @@ namespace WELROZO {
 		void DestroyMe() {
 			AudioAssistant.Shot("PotDestroy");
 
-			Transform t = MySpawnPool.main.GetMyItem(MyPoolItem.PotDestroyEffect, effectSpawnPos.position);
+			MySpawnPool.main.GetMyItem(MyPoolItem.PotDestroyEffect, effectSpawnPos.position);
 
 			mGo.SetActive(false);
 		}
