@@ -90,7 +90,7 @@ public class MovableObjectBase : MonoBehaviour, IMyCharacterBase, ISmashable
         // Vertical is checked after horizontal, so if both were nonzero the vertical facing would
         // win; the barrier cast uses this facing.
         if (vertical> 0)
-            mTrans.rotation= Quaternion.Euler(new Vector3(0, 0, 0));
+            mTrans.rotation= Quaternion.identity;
         else if (vertical < 0)
             mTrans.rotation= Quaternion.Euler(new Vector3(0, -180, 0));
 

@@ -197,7 +197,7 @@ public class MovingTrap : MonoBehaviour, IActionBase
 	{
 		// Set Direction
 		if (movingDirection == Direction.Horizontal)
-			root.localRotation = Quaternion.Euler(0,0,0);
+			root.localRotation = Quaternion.identity;
 		else
 			root.localRotation = Quaternion.Euler(0,90,0);
 

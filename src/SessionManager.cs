@@ -329,8 +329,8 @@ public class SessionManager : MonoBehaviour
         Transform tempLevel = Instantiate(LevelManager.main.GetCurLevelTypePattern(curLevel).transform);
 
         tempLevel.SetParent(levelContainer);
-        tempLevel.localPosition = new Vector3(0, 0, 0);
-        tempLevel.localRotation = Quaternion.Euler(0, 0, 0);
+        tempLevel.localPosition = Vector3.zero;
+        tempLevel.localRotation = Quaternion.identity;
 
         curLevelPattern = tempLevel.GetComponent<WELROZO.Pattern>();
         CurLevelInfo = tempLevel.GetComponent<LevelInfo>();

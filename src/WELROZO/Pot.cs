@@ -34,7 +34,7 @@ namespace WELROZO {
 		/*
   * 체력게이지 보여주기
   * */
-		[SerializeField] Vector3 _gageOffset = new Vector3(0f, 0f, 0f);
+		[SerializeField] Vector3 _gageOffset = Vector3.zero;
 		[SerializeField] Vector3 _hudOffset = new Vector3(0f, 150f, 0f);
 		bool isDestroyed;
 

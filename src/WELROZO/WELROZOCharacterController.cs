@@ -204,7 +204,7 @@ namespace WELROZO
             else if (h < 0)
                 mTrans.rotation = Quaternion.Euler(0, -90, 0);
             else if (v > 0)
-                mTrans.rotation = Quaternion.Euler(0, 0, 0);
+                mTrans.rotation = Quaternion.identity;
             else if (v < 0)
                 mTrans.rotation = Quaternion.Euler(0, 180, 0);
         }
