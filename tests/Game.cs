@@ -102,7 +102,7 @@ public abstract class Game : IDisposable
         Tap("Level" + n);
         if (!untilPlay) return;
         WaitFor(() => Session.startGame && Session.isPlaySession);
-        Wait(1); // a level's hint starts 0.5 s into play (see the report: HintAction taken early)
+        Wait(1); // a level's hint starts 0.5 s into play
     }
 
     protected static (int x, int z) Cell

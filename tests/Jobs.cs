@@ -1,4 +1,4 @@
-// One test per job of JOBS.md, driving the example's scenes through the game's own buttons,
+// One test per job the game offers, driving the example's scenes through the game's own buttons,
 // keys and frames.
 using System.Linq;
 using UnityEngine;
@@ -8,7 +8,7 @@ using Xunit;
 public class Jobs : Game
 {
     [Fact]
-    public void Job01_Launch_TermsOnceThenProfileCreatedAndReloaded()
+    public void Launch_TermsOnceThenProfileCreatedAndReloaded()
     {
         Launch(SystemLanguage.Korean);
         WaitFor(() => GameObject.Find("TermsOfUse"));
@@ -28,7 +28,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job02_EpisodeList_LockedCurrentClearedAndLastLevel()
+    public void EpisodeList_LockedCurrentClearedAndLastLevel()
     {
         Launch();
         User.SaveEpisodeScore(0, 12);
@@ -58,7 +58,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job03_EpisodeLevel_WalkCollectClearRewardNext()
+    public void EpisodeLevel_WalkCollectClearRewardNext()
     {
         Launch();
         Play(1);
@@ -84,7 +84,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job04_MoveLimit_WarnsStopsAndBuysMoreWithGold()
+    public void MoveLimit_WarnsStopsAndBuysMoreWithGold()
     {
         Launch();
         Cleared(8);
@@ -116,7 +116,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job05_Death_RevivalPauseAndLoss()
+    public void Death_RevivalPauseAndLoss()
     {
         Launch();
         Cleared(7);
@@ -152,7 +152,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job06a_LevelObjects_ChestButtonDoorKeysAndKeyHint()
+    public void LevelObjects_ChestButtonDoorKeysAndKeyHint()
     {
         Launch();
         Cleared(3);
@@ -196,7 +196,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job06b_LevelObjects_TilesCarryAndTrapsRun()
+    public void LevelObjects_TilesCarryAndTrapsRun()
     {
         Launch();
         Cleared(6);
@@ -220,7 +220,7 @@ public class Jobs : Game
         var from = spikes.localPosition;
         WaitFor(() => Object.FindObjectsOfType<Bullet>().Any(b => b.gameObject.activeInHierarchy), 5);
         WaitFor(() => spikes.localPosition != from, 5);
-        WaitFor(() => Mathf.Abs(spikes.localPosition.x) >= 1.5f, 3); // the first leg: one tile
+        WaitFor(() => Mathf.Abs(spikes.localPosition.x) >= GameWorld.Tile, 3); // the first leg: one tile
         float end = spikes.localPosition.x;
         WaitFor(() => spikes.localPosition.x != end, 2);
         Wait(1);
@@ -228,7 +228,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job07_InPlayPurchases_ShieldAndLevelClear()
+    public void InPlayPurchases_ShieldAndLevelClear()
     {
         Launch();
         Play(1);
@@ -251,7 +251,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job08_EndlessMode_LifeCostPhasesBestScoreGoalReward()
+    public void EndlessMode_LifeCostPhasesBestScoreGoalReward()
     {
         Launch();
         Tap("Endless");
@@ -286,7 +286,7 @@ public class Jobs : Game
     static bool Shown(string name) => EngineHost.AllGameObjects.Any(g => g.name == name && g.activeInHierarchy);
 
     [Fact]
-    public void Job09_Characters_BuySelectAbilitiesAndBillingUnpaid()
+    public void Characters_BuySelectAbilitiesAndBillingUnpaid()
     {
         Launch();
         Tap("Characters");
@@ -315,7 +315,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job10_PlayerLevel_ExpFromClearsUnlocksPerks()
+    public void PlayerLevel_ExpFromClearsUnlocksPerks()
     {
         Launch();
         Assert.Equal(0f, PlayerManager.main.GetResultPlayerAbility(PlayerAbilityType.LimitationIncreaseMove));
@@ -341,7 +341,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job11_Achievements_ClearAdvancesSeriesAndIsClaimedForDiamonds()
+    public void Achievements_ClearAdvancesSeriesAndIsClaimedForDiamonds()
     {
         Launch();
         Assert.False(Shown("RewardWaiting"));
@@ -371,7 +371,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job12_Store_OpensAtItemIapUnpaidAndSaleOffers()
+    public void Store_OpensAtItemIapUnpaidAndSaleOffers()
     {
         Launch();
         Tap("AddLife");
@@ -397,7 +397,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job13_Languages_DropdownSwitchesWordsFontsAndIsRemembered()
+    public void Languages_DropdownSwitchesWordsFontsAndIsRemembered()
     {
         Launch();
         Tap("Settings");
@@ -413,7 +413,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job14_TipsAndHints_ShownUntilConfirmedStepThroughAndOnce()
+    public void TipsAndHints_ShownUntilConfirmedStepThroughAndOnce()
     {
         Launch();
         Assert.False(Shown("TipArrow"));
@@ -448,7 +448,7 @@ public class Jobs : Game
     static int Icons(string type) => Session.minimap.Items.Count(i => i && i.Icon && i.Icon.name == "minimap_" + type);
 
     [Fact]
-    public void Job15_Minimap_CommonAlwaysOthersByCharacterGoneWhenRemoved()
+    public void Minimap_CommonAlwaysOthersByCharacterGoneWhenRemoved()
     {
         Launch();
         Play(1);
@@ -479,7 +479,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job16_Camera_TourCancelRotateTopViewPanZoomFocus()
+    public void Camera_TourCancelRotateTopViewPanZoomFocus()
     {
         Launch();
         Cleared(6);
@@ -520,7 +520,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job17_Leaderboards_ConnectSubmitRanksFiltersAutoConnect()
+    public void Leaderboards_ConnectSubmitRanksFiltersAutoConnect()
     {
         Launch();
         User.SaveCurLevelScore(LevelType.B, 70);
@@ -559,7 +559,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job18_CloudSave_SaveListLoadAndResolveByNewer()
+    public void CloudSave_SaveListLoadAndResolveByNewer()
     {
         Launch();
         Tap("Settings");
@@ -593,7 +593,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job19_SharingAndLinks()
+    public void SharingAndLinks()
     {
         Launch();
         Tap("Settings");
@@ -602,7 +602,7 @@ public class Jobs : Game
         Tap("ShareGame", "ShareScreenshot", "Review", "Channel");
         Assert.Equal(n + 2, AndroidSocialGate.Shared.Count);
         Assert.Contains("play.google.com", AndroidSocialGate.Shared[n].Message);
-        Assert.NotNull((object)AndroidSocialGate.Shared[n + 1].Image);
+        Assert.NotNull(AndroidSocialGate.Shared[n + 1].Image);
         Assert.EndsWith("details?id=com.example.tilepuzzle", AndroidSocialGate.Shared[n + 1].Message);
         Assert.Contains("youtube.com", Application.lastOpenedURL);
         User.SaveCurLevelScore(LevelType.C, 42);
@@ -626,7 +626,7 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void Job20_AdsAndAnalytics_ByProjectRulesAndSessionEvents()
+    public void AdsAndAnalytics_ByProjectRulesAndSessionEvents()
     {
         Launch();
         var shown = UnityEngine.Advertisements.Advertisement.shown;

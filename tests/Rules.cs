@@ -538,8 +538,8 @@ public class Rules : Game
     }
 
     static GroundCollider Ground(int x, int z) => Session.curLevelPattern.GetComponentsInChildren<GroundCollider>()
-        .First(g => Vector3.Distance(g.mTrans.position, Session.curLevelPattern.transform.TransformPoint(new Vector3(x * 1.5f, 0, z * 1.5f))) < 0.1f);
-    static (int, int) At(MovableKey k) => (Mathf.RoundToInt(k.transform.position.x / 1.5f), Mathf.RoundToInt(k.transform.position.z / 1.5f));
+        .First(g => Vector3.Distance(g.mTrans.position, Session.curLevelPattern.transform.TransformPoint(new Vector3(x * GameWorld.Tile, 0, z * GameWorld.Tile))) < 0.1f);
+    static (int, int) At(MovableKey k) => (Mathf.RoundToInt(k.transform.position.x / GameWorld.Tile), Mathf.RoundToInt(k.transform.position.z / GameWorld.Tile));
 
     [Fact]
     public void MovableObjectBase_PushAwayOnDominantAxisClaimingFreeGroundOnly()
