@@ -35,9 +35,9 @@ public class SaleItemManager : MonoBehaviour
     {
         // Below level 15 no offers are loaded, added or saved.
         if (ProfileAssistant.main.currentUser.level < 15) return false;
-        for (int num = 0; num < SaleItemList.Count; num++)
+        for (int i = 0; i < SaleItemList.Count; i++)
         {
-            SaleItemList[num].Inital(num);
+            SaleItemList[i].Inital(i);
         }
         string tOnSaleItemExpiredTimeData = PlayerPrefs.GetString("SaleItem_OnSaleData");
         if (tOnSaleItemExpiredTimeData.Length > 0)
@@ -61,9 +61,9 @@ public class SaleItemManager : MonoBehaviour
                 SaleItemList[item.Key].SetOnSale(item.Value);
             }
         }
-        for (int num = 0; num < needRemoveKey.Count; num++)
+        for (int i = 0; i < needRemoveKey.Count; i++)
         {
-            onSaleItemExpiredTime.Remove(needRemoveKey[num]);
+            onSaleItemExpiredTime.Remove(needRemoveKey[i]);
         }
         // An offer is added only below MaxSaleItems live offers and once the scheduled add time
         // has passed.
@@ -101,11 +101,11 @@ public class SaleItemManager : MonoBehaviour
     {
         while (true)
         {
-            for (int num = 0; num < SaleItemList.Count; num++)
+            for (int i = 0; i < SaleItemList.Count; i++)
             {
-                if (SaleItemList[num].isOnSale)
+                if (SaleItemList[i].isOnSale)
                 {
-                    SaleItemList[num].UpdateTime();
+                    SaleItemList[i].UpdateTime();
                 }
             }
             yield return new WaitForSeconds(1);
@@ -126,9 +126,9 @@ public class SaleItemManager : MonoBehaviour
     public void Showwindow(SaleItemIAP selectedItem)
     {
         if (CPanel.uiAnimation > 0) return;
-        for (int num = 0; num < SaleItemList.Count; num++)
+        for (int i = 0; i < SaleItemList.Count; i++)
         {
-            SaleItemList[num].mGo.SetActive(SaleItemList[num] == selectedItem);
+            SaleItemList[i].mGo.SetActive(SaleItemList[i] == selectedItem);
         }
         UIAssistant.main.ShowPage("SaleItemWindow");
     }
